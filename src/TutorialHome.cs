@@ -1,0 +1,14 @@
+using UnityEngine;
+using UnityEngine.UI;
+using System.Collections.Generic;
+
+public class TutorialHome : MonoBehaviour
+{
+    public List<Image> packs;
+    public Sprite _img;
+
+    public void OnShow()
+    {
+       if (PlayerPrefs.GetInt("tutorialHomeState", 0) == 1) return;
+    }
+}
