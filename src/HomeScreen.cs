@@ -187,7 +187,7 @@ public class HomeScreen : MonoBehaviour {
 			if (coinsRoutine != null){
 				StopCoroutine(coinsRoutine);
 			}
-			coinsRoutine = StartCoroutine(CoinController.animateNumber(coinsTxt));
+			coinsRoutine = StartCoroutine(CoinController.animateNumber(coinsTxt, 0.5f));
 		}else{
 			coinsTxt.text = CoinController.MY_COINS.ToString();
 		}

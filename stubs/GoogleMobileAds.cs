@@ -1,0 +1,147 @@
+// Stand-in for Google Mobile Ads (GoogleMobileAds.Api): ads load at once and, when shown, open,
+// reward (the video) and close straight away.
+using System;
+
+namespace GoogleMobileAds.Api
+{
+    public class AdRequest
+    {
+        public class Builder
+        {
+            public Builder AddTestDevice(string deviceId)
+            {
+                return this;
+            }
+
+            public AdRequest Build()
+            {
+                return new AdRequest();
+            }
+        }
+    }
+
+    public class Reward : EventArgs
+    {
+        public string Type { get; private set; }
+        public double Amount { get; private set; }
+
+        internal Reward(string type, double amount)
+        {
+            Type = type;
+            Amount = amount;
+        }
+    }
+
+    public class AdFailedToLoadEventArgs : EventArgs
+    {
+        public string Message { get; private set; }
+    }
+
+    public class RewardBasedVideoAd
+    {
+        private static RewardBasedVideoAd instance = new RewardBasedVideoAd();
+
+        private bool loaded;
+
+        public event EventHandler<EventArgs> OnAdLoaded;
+        public event EventHandler<EventArgs> OnAdStarted;
+        public event EventHandler<Reward> OnAdRewarded;
+        public event EventHandler<EventArgs> OnAdClosed;
+
+        public static RewardBasedVideoAd Instance
+        {
+            get { return instance; }
+        }
+
+        private RewardBasedVideoAd()
+        {
+        }
+
+        public void LoadAd(AdRequest request, string adUnitId)
+        {
+            loaded = true;
+            if (OnAdLoaded != null)
+            {
+                OnAdLoaded(this, EventArgs.Empty);
+            }
+        }
+
+        public bool IsLoaded()
+        {
+            return loaded;
+        }
+
+        public void Show()
+        {
+            if (!loaded)
+            {
+                return;
+            }
+            if (OnAdStarted != null)
+            {
+                OnAdStarted(this, EventArgs.Empty);
+            }
+            if (OnAdRewarded != null)
+            {
+                OnAdRewarded(this, new Reward("reward", 1));
+            }
+            loaded = false;
+            if (OnAdClosed != null)
+            {
+                OnAdClosed(this, EventArgs.Empty);
+            }
+        }
+    }
+
+    public class InterstitialAd
+    {
+        private bool loaded;
+
+        public event EventHandler<EventArgs> OnAdLoaded;
+#pragma warning disable 0067 // the stand-in never fails to load
+        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
+#pragma warning restore 0067
+        public event EventHandler<EventArgs> OnAdOpening;
+        public event EventHandler<EventArgs> OnAdClosed;
+
+        public InterstitialAd(string adUnitId)
+        {
+        }
+
+        public void LoadAd(AdRequest request)
+        {
+            loaded = true;
+            if (OnAdLoaded != null)
+            {
+                OnAdLoaded(this, EventArgs.Empty);
+            }
+        }
+
+        public bool IsLoaded()
+        {
+            return loaded;
+        }
+
+        public void Show()
+        {
+            if (!loaded)
+            {
+                return;
+            }
+            if (OnAdOpening != null)
+            {
+                OnAdOpening(this, EventArgs.Empty);
+            }
+            loaded = false;
+            if (OnAdClosed != null)
+            {
+                OnAdClosed(this, EventArgs.Empty);
+            }
+        }
+
+        public void Destroy()
+        {
+            loaded = false;
+        }
+    }
+}

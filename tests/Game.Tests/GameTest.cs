@@ -1,0 +1,60 @@
+// What the tests share: the engine stand-in is one world, so tests run one at a time, each on a
+// fresh start of the game (a reset as Unity's domain reload, PlayerPrefs empty) in a home of its own.
+using System;
+using System.IO;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public abstract class GameTest
+{
+    static GameTest()
+    {
+        string home = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(home);
+        Environment.SetEnvironmentVariable("HOME", home);
+        Environment.SetEnvironmentVariable("LANG", "en_US.UTF-8");
+    }
+
+    protected GameTest()
+    {
+        Host.Reset();
+    }
+
+    /// <summary>Starts the game as the player does and waits past the loading screen.</summary>
+    protected static void Start()
+    {
+        MainScene.Load();
+        Host.Run(2);
+    }
+
+    /// <summary>Quits and starts again, keeping what the game saved.</summary>
+    protected static void Restart()
+    {
+        Host.Reset(true);
+        Start();
+    }
+
+    protected static GameObject Find(string path)
+    {
+        return Host.Find("Canvas/" + path);
+    }
+
+    protected static string TextOf(string path)
+    {
+        return Find(path).GetComponent<Text>().text;
+    }
+
+    protected static bool Active(string path)
+    {
+        return Find(path).activeInHierarchy;
+    }
+
+    protected static void Press(string path)
+    {
+        Assert.True(Host.Press(Find(path)), path + " is not active");
+        Host.Frame();
+    }
+}

@@ -1,0 +1,27 @@
+using UnityEngine;
+using Xunit;
+
+public class StartTests : GameTest
+{
+    [Fact]
+    public void StartShowsHomeWithPacksAndCoins_AndTheFreePackOpensGameMode()
+    {
+        Start();
+
+        Assert.False(Active("Loading"));
+        Assert.True(Active("Home"));
+        Assert.Equal("300", TextOf("Home/coins/text"));
+        for (int i = 1; i <= 6; i++)
+        {
+            Assert.True(Active("Home/Packs_Container/pack0" + i));
+        }
+
+        int free = FreePack.getDayFreePackID();
+        Press("Home/Packs_Container/pack0" + (free + 1));
+
+        Assert.True(Active("GameMode"));
+        Assert.Equal(LanguageManager.GetWord("txt_pack_" + InAppHandler.prodIds[free]).ToUpper(), TextOf("GameMode/title"));
+        Assert.Equal(GameAccessType.FreeOfDay, GameController.instance.accessType);
+        Assert.Empty(Host.Errors);
+    }
+}
