@@ -70,7 +70,11 @@ namespace Spine.Unity
     {
     }
 
-    public class SkeletonAnimation : MonoBehaviour
+    /// <summary>
+    /// What both skeleton components of the stand-in hold: their animation state, made when first
+    /// read, and its time, which runs while the component is active.
+    /// </summary>
+    public class SkeletonStandIn : MonoBehaviour
     {
         [NonSerialized] private Spine.AnimationState state;
         [NonSerialized] private Skeleton skeleton;
@@ -105,38 +109,11 @@ namespace Spine.Unity
         }
     }
 
-    public class SkeletonGraphic : MonoBehaviour
+    public class SkeletonAnimation : SkeletonStandIn
     {
-        [NonSerialized] private Spine.AnimationState state;
-        [NonSerialized] private Skeleton skeleton;
+    }
 
-        public Spine.AnimationState AnimationState
-        {
-            get
-            {
-                if (state == null)
-                {
-                    state = new Spine.AnimationState();
-                }
-                return state;
-            }
-        }
-
-        public Skeleton Skeleton
-        {
-            get
-            {
-                if (skeleton == null)
-                {
-                    skeleton = new Skeleton();
-                }
-                return skeleton;
-            }
-        }
-
-        private void Update()
-        {
-            AnimationState.Update(Time.deltaTime);
-        }
+    public class SkeletonGraphic : SkeletonStandIn
+    {
     }
 }

@@ -201,14 +201,14 @@ namespace UnityEngine
                     Send(b, "Awake");
                 }
                 bool on = go.activeInHierarchy && b.enabled && !b.destroyed;
-                if (on && !b.isOn)
+                if (on && !b.running)
                 {
-                    b.isOn = true;
+                    b.running = true;
                     Send(b, "OnEnable");
                 }
-                else if (!on && b.isOn)
+                else if (!on && b.running)
                 {
-                    b.isOn = false;
+                    b.running = false;
                     Send(b, "OnDisable");
                 }
             }
@@ -390,9 +390,9 @@ namespace UnityEngine
             {
                 return;
             }
-            if (b.isOn)
+            if (b.running)
             {
-                b.isOn = false;
+                b.running = false;
                 Send(b, "OnDisable");
             }
             if (b.awoken)
@@ -477,7 +477,7 @@ namespace UnityEngine
 
             foreach (Behaviour b in behaviours.ToArray())
             {
-                if (!b.started && b.isOn && !b.destroyed)
+                if (!b.started && b.running && !b.destroyed)
                 {
                     b.started = true;
                     Send(b, "Start");
@@ -485,7 +485,7 @@ namespace UnityEngine
             }
             foreach (Behaviour b in behaviours.ToArray())
             {
-                if (b.isOn && !b.destroyed && b.started)
+                if (b.running && !b.destroyed && b.started)
                 {
                     Send(b, "Update");
                 }
@@ -538,7 +538,7 @@ namespace UnityEngine
             }
             foreach (Behaviour b in behaviours.ToArray())
             {
-                if (b.isOn && !b.destroyed && b.started)
+                if (b.running && !b.destroyed && b.started)
                 {
                     Send(b, "LateUpdate");
                 }
@@ -606,7 +606,7 @@ namespace UnityEngine
                 foreach (Component c in t.gameObject.components)
                 {
                     Behaviour b = c as Behaviour;
-                    if (c is T && (b == null || b.isOn))
+                    if (c is T && (b == null || b.running))
                     {
                         return c as T;
                     }
@@ -667,7 +667,7 @@ namespace UnityEngine
         {
             foreach (Behaviour b in behaviours.ToArray())
             {
-                if (b.isOn && !b.destroyed)
+                if (b.running && !b.destroyed)
                 {
                     Send(b, "OnApplicationFocus", hasFocus);
                 }

@@ -314,7 +314,7 @@ namespace UnityEngine
         }
 
         internal bool awoken;
-        internal bool isOn;
+        internal bool running;
         internal bool started;
     }
 
