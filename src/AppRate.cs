@@ -114,6 +114,7 @@ public class AppRate : SimplePopup
 
     public void OnClickRate()
     {
+        AppRateActive = false;
         PlayerPrefs.SetInt("NeverShowAgain", 1);
         OnOpenURL();
         if (callbackClickRate!=null)
@@ -143,6 +144,7 @@ public class AppRate : SimplePopup
 
     public void OnClickRateLater()
     {
+        AppRateActive = false;
         AnalyticsController.sendEvent("Rate_Later");
         OnClose();
         OnSetToRateLater();

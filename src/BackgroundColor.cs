@@ -37,6 +37,7 @@ public class BackgroundColor : MonoBehaviour {
   public void SetColor(Color target, bool instant = false) {
     targetColor = target;
     animInitColor = color;
+    animInitColorB = colorB;
     animatingColor = true;
     animStart = Time.time;
     if (instant) {

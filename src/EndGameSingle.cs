@@ -63,7 +63,7 @@ public class EndGameSingle : MonoBehaviour {
 		}
 		
 		currScore.text = string.Empty;
-		bestScore.text = string.Empty;
+		bestScore.text = best.ToString();
 		bestScoreType.text = string.Empty;
 		TotalCoins.text = string.Empty;
 		_earnedCoins.text = string.Empty;

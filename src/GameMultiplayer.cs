@@ -296,7 +296,7 @@ public class GameMultiplayer : DoodleGame
     {
         var rnd = _doodleObjs[Random.Range(0, _doodleObjs.Count)];
 
-        if (parm == sortedObjA)
+        if (ReferenceEquals(parm, sortedObjA))
         {
             sortedACat = rnd._myCategory;
             var contador = 0;

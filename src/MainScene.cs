@@ -244,8 +244,8 @@ public static class MainScene
         multi._feedbackScoreA = Feedback("feedbackA", multiObj.transform);
         multi._feedbackScoreB = Feedback("feedbackB", multiObj.transform);
         multi.spineEndAnimation = Node("endAnimation", multiObj.transform, false).AddComponent<SkeletonAnimation>();
-        SimpleButton pauseA = Button("btnPauseA", multiObj.transform, () => pause.onSetGC(multi));
-        SimpleButton pauseB = Button("btnPauseB", multiObj.transform, () => pause.onSetGC(multi));
+        SimpleButton pauseA = Button("btnPauseA", multiObj.transform, () => { multi.onPauseGame(); pause.onSetGC(multi); });
+        SimpleButton pauseB = Button("btnPauseB", multiObj.transform, () => { multi.onPauseGame(); pause.onSetGC(multi); });
         multi.Lobby = Node("Lobby", multiObj.transform, false);
         MultiplayerLobbyScreen lobby = multi.Lobby.AddComponent<MultiplayerLobbyScreen>();
         lobby.idleWaiting = "idle_waiting";
@@ -340,7 +340,7 @@ public static class MainScene
         game.btnHint.AddComponent<CanvasGroup>();
         game._hintCostText = Label("cost", game.btnHint.transform);
         Button("btnWord", gameObj.transform, game.OnClickWord);
-        Button("btnPause", gameObj.transform, () => pause.onSetGC(game));
+        Button("btnPause", gameObj.transform, () => { game.onPauseGame(); pause.onSetGC(game); });
         game._feedbackScore = Feedback("feedback", gameObj.transform);
         game.spineEndAnimation = Node("endAnimation", gameObj.transform, false).AddComponent<SkeletonAnimation>();
         game.tutorial = Node("tutorial", gameObj.transform, false).AddComponent<TutorialGame>();

@@ -1,0 +1,65 @@
+using UnityEngine;
+using Xunit;
+
+public class TweenAndLanguageTests : GameTest
+{
+    [Fact]
+    public void OptionsSwitchTheLanguage_AndTheBuyPopupSpeaksIt()
+    {
+        Start();
+        Press("Home/info");
+        Press("Options/btnLanguage");
+        Assert.Equal("Mudar idioma ES", TextOf("Options/btnLanguage/text"));
+        Assert.Equal("es", LanguageManager.currentLanguage);
+        Press("Options/back");
+        Host.Run(0.5f);
+        Press("Home/Packs_Container/pack05");
+        Assert.Equal("Precio no disponible", TextOf("PopupBuy/btnBuy/price"));
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void WordsInEachLanguage_AndSetLanguage()
+    {
+        string[] expired = { "Expirado", "Expired", "Expirado", "Expiré", "Abgelaufen", "Scaduto" };
+        for (int i = 0; i < 6; i++)
+        {
+            Assert.Equal(expired[i], LanguageManager.GetWord(i, "txt_time_expired"));
+        }
+        LanguageManager.SetLanguage(4);
+        Assert.Equal("de", LanguageManager.currentLanguage);
+        Assert.Equal("Abgelaufen", LanguageManager.GetWord("txt_time_expired"));
+        LanguageManager.SetLanguage(9);
+        Assert.Equal("pt", LanguageManager.currentLanguage);
+    }
+
+    [Fact]
+    public void TweenHoldsItsDelay_ReachesItsEnd_FinishesOnce_AndStopsWhenDestroyed()
+    {
+        GameObject target = new GameObject("target");
+        int finished = 0;
+        NightTween.Create(target, 1, NightTweenParams.New.Delay(0.5f)
+            .Property(NTPropType.transformLocalPosition, new Vector3(10, 0, 0))
+            .Ease(NightTween.EaseType.CubicEaseOut)
+            .OnFinish(() => finished++));
+        Host.Run(0.4f);
+        Assert.Equal(0f, target.transform.localPosition.x);
+        target.transform.localPosition = new Vector3(4, 0, 0);
+        Host.Run(0.6f);
+        Assert.InRange(target.transform.localPosition.x, 9f, 9.5f);
+        Host.Run(0.6f);
+        Assert.Equal(10f, target.transform.localPosition.x);
+        Host.Run(1);
+        Assert.Equal(1, finished);
+
+        GameObject tween = NightTween.Create(target, 1, NightTweenParams.New.Property(NTPropType.transformLocalPosition, Vector3.zero).OnFinish(() => finished++));
+        Host.Run(0.3f);
+        Object.Destroy(tween);
+        Host.Frame();
+        float x = target.transform.localPosition.x;
+        Host.Run(1);
+        Assert.Equal(x, target.transform.localPosition.x);
+        Assert.Equal(1, finished);
+        Assert.Empty(Host.Errors);
+    }
+}
