@@ -37,20 +37,9 @@ namespace UnityEngine
     {
         static Dictionary<string, Texture> globalTextures = new Dictionary<string, Texture>();
 
-        public static Shader Find(string name)
-        {
-            return new Shader { name = name };
-        }
-
         public static void SetGlobalTexture(string propertyName, Texture tex)
         {
             globalTextures[propertyName] = tex;
-        }
-
-        public static Texture GetGlobalTexture(string propertyName)
-        {
-            Texture tex;
-            return globalTextures.TryGetValue(propertyName, out tex) ? tex : null;
         }
     }
 
@@ -131,8 +120,6 @@ namespace UnityEngine
     public sealed class CanvasGroup : Behaviour
     {
         public float alpha = 1;
-        public bool interactable = true;
-        public bool blocksRaycasts = true;
     }
 
     public sealed class AudioClip : Object

@@ -93,7 +93,6 @@ namespace UnityEngine.UI
     public abstract class LayoutGroup : Behaviour
     {
         public TextAnchor childAlignment;
-        public float spacing;
         public bool childForceExpandWidth = true;
         public bool childForceExpandHeight = true;
 
@@ -120,10 +119,10 @@ namespace UnityEngine.UI
         {
             Vector2 size = ((RectTransform)transform).sizeDelta;
             List<RectTransform> children = ActiveChildren();
-            float cell = (size.x - spacing * (children.Count - 1)) / children.Count;
+            float cell = size.x / children.Count;
             for (int i = 0; i < children.Count; i++)
             {
-                children[i].localPosition = new Vector3(-size.x / 2 + cell / 2 + i * (cell + spacing), 0, children[i].localPosition.z);
+                children[i].localPosition = new Vector3(-size.x / 2 + cell / 2 + i * cell, 0, children[i].localPosition.z);
                 children[i].sizeDelta = new Vector2(childForceExpandWidth ? cell : children[i].sizeDelta.x, childForceExpandHeight ? size.y : children[i].sizeDelta.y);
             }
         }
@@ -136,10 +135,10 @@ namespace UnityEngine.UI
         {
             Vector2 size = ((RectTransform)transform).sizeDelta;
             List<RectTransform> children = ActiveChildren();
-            float cell = (size.y - spacing * (children.Count - 1)) / children.Count;
+            float cell = size.y / children.Count;
             for (int i = 0; i < children.Count; i++)
             {
-                children[i].localPosition = new Vector3(0, size.y / 2 - cell / 2 - i * (cell + spacing), children[i].localPosition.z);
+                children[i].localPosition = new Vector3(0, size.y / 2 - cell / 2 - i * cell, children[i].localPosition.z);
                 children[i].sizeDelta = new Vector2(childForceExpandWidth ? size.x : children[i].sizeDelta.x, childForceExpandHeight ? cell : children[i].sizeDelta.y);
             }
         }

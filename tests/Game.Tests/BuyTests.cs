@@ -5,23 +5,9 @@ using Xunit;
 
 public class BuyTests : GameTest
 {
-    static int free;
-
-    /// <summary>The path of the pack n places after the free pack of the day.</summary>
-    static string Pack(int n)
-    {
-        return "Home/Packs_Container/pack0" + ((free + n) % 6 + 1);
-    }
-
-    static Packs PackOf(int n)
-    {
-        return Find(Pack(n)).GetComponent<Packs>();
-    }
-
     static void StartWithBought(params int[] bought)
     {
         Start();
-        free = FreePack.getDayFreePackID();
         foreach (int n in bought)
         {
             PlayerPrefs.SetInt(PackOf(n).prodId, 1);

@@ -52,6 +52,17 @@ public abstract class GameTest
         return Find(path).activeInHierarchy;
     }
 
+    /// <summary>The path of the pack n places after the free pack of the day.</summary>
+    protected static string Pack(int n)
+    {
+        return "Home/Packs_Container/pack0" + ((FreePack.getDayFreePackID() + n) % 6 + 1);
+    }
+
+    protected static Packs PackOf(int n)
+    {
+        return Find(Pack(n)).GetComponent<Packs>();
+    }
+
     protected static void Press(string path)
     {
         Assert.True(Host.Press(Find(path)), path + " is not active");

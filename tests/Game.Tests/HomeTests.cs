@@ -4,19 +4,6 @@ using Xunit;
 
 public class HomeTests : GameTest
 {
-    static int free;
-
-    /// <summary>The path of the pack n places after the free pack of the day.</summary>
-    static string Pack(int n)
-    {
-        return "Home/Packs_Container/pack0" + ((free + n) % 6 + 1);
-    }
-
-    static Packs PackOf(int n)
-    {
-        return Find(Pack(n)).GetComponent<Packs>();
-    }
-
     static void Home()
     {
         Host.Run(0.5f);
@@ -27,7 +14,6 @@ public class HomeTests : GameTest
     public void Home_LockedPackOpensBuy_ButtonsWork_RatePromptOnFifthStart_QuitEnds()
     {
         Start();
-        free = FreePack.getDayFreePackID();
         Assert.Equal("300", TextOf("Home/coins/text"));
 
         Press(Pack(1));
@@ -71,7 +57,6 @@ public class HomeTests : GameTest
     public void PackLocks_Bought_FreeToday_TimeLeft_Expired_AndCoinsKept()
     {
         Start();
-        free = FreePack.getDayFreePackID();
         PlayerPrefs.SetInt(PackOf(1).prodId, 1);
         PlayerPrefs.SetString(PackOf(2).prodId + "_expDate", FreePack.CalcFutureTicks(600).ToString());
         PlayerPrefs.SetString(PackOf(3).prodId + "_expDate", FreePack.CalcFutureTicks(-5).ToString());
@@ -119,7 +104,6 @@ public class HomeTests : GameTest
     public void Mix_TogglesUnlockedOnly_NoneWaits_ChoiceRemembered_OpensMix_CancelRestores()
     {
         Start();
-        free = FreePack.getDayFreePackID();
         PlayerPrefs.SetInt(PackOf(1).prodId, 1);
         Restart();
         Host.Run(0.5f);

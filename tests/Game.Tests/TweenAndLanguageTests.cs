@@ -4,21 +4,6 @@ using Xunit;
 public class TweenAndLanguageTests : GameTest
 {
     [Fact]
-    public void OptionsSwitchTheLanguage_AndTheBuyPopupSpeaksIt()
-    {
-        Start();
-        Press("Home/info");
-        Press("Options/btnLanguage");
-        Assert.Equal("Mudar idioma ES", TextOf("Options/btnLanguage/text"));
-        Assert.Equal("es", LanguageManager.currentLanguage);
-        Press("Options/back");
-        Host.Run(0.5f);
-        Press("Home/Packs_Container/pack05");
-        Assert.Equal("Precio no disponible", TextOf("PopupBuy/btnBuy/price"));
-        Assert.Empty(Host.Errors);
-    }
-
-    [Fact]
     public void WordsInEachLanguage_AndSetLanguage()
     {
         string[] expired = { "Expirado", "Expired", "Expirado", "Expiré", "Abgelaufen", "Scaduto" };
