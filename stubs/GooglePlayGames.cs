@@ -1,5 +1,5 @@
 // Stand-in for Google Play Games (GooglePlayGames, GooglePlayGames.BasicApi): activation does
-// nothing more; incremental achievements are kept with Unity's Social stand-in (Social.AchievementSteps).
+// nothing more; incremental achievements are kept with Unity's Social stand-in.
 using System;
 using UnityEngine;
 

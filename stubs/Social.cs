@@ -34,11 +34,6 @@ namespace UnityEngine
             get { return achievements; }
         }
 
-        public static IReadOnlyDictionary<string, int> AchievementSteps
-        {
-            get { return achievementSteps; }
-        }
-
         public static IReadOnlyDictionary<string, long> Scores
         {
             get { return scores; }
