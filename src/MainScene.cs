@@ -102,7 +102,6 @@ public static class MainScene
         home._myLogo = Picture("logo", homeObj.transform);
         home._mixImg = Sprites("mix_", new[] { "off", "on" });
         home._logoImg = Sprites("logo_", languageCodes);
-        home.languagesTxt = Label("language", homeObj.transform);
         GameObject packsContainer = Node("Packs_Container", homeObj.transform);
         for (int i = 0; i < 6; i++)
         {
@@ -276,7 +275,7 @@ public static class MainScene
         Button("btnAchievements", optionsObj.transform, options.OnShowAchieves);
         Button("btnClearIAP", optionsObj.transform, options.OnClearIAP);
         SimpleButton language = Button("btnLanguage", optionsObj.transform, null);
-        Text languageText = Label("text", language.transform);
+        Text languageText = Label("text", language.transform, "Mudar idioma");
         language.onClick.AddListener(() => options.OnChangeLanguage(languageText));
 
         GameObject ttsObj = Node("MenuTTS", optionsObj.transform, false);
