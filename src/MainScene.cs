@@ -123,7 +123,7 @@ public static class MainScene
         home._btnsToLeave.Add(Tween(Button("info", homeObj.transform, home.OnClickInfo).gameObject));
         home._btnsToLeave.Add(Tween(Button("leaderboard", homeObj.transform, home.clickShowLead).gameObject));
         home._btnsToLeave.Add(Tween(Button("moreGames", homeObj.transform, home.OnClickMoreGames).gameObject));
-        home._btnQuit = Button("quit", homeObj.transform, home.BtnQuit, true).gameObject;
+        home._btnQuit = Button("quit", homeObj.transform, home.BtnQuit).gameObject;
         home._btnsToLeave.Add(Tween(home._btnQuit));
         home.btnMute = Switch("btnMute", homeObj.transform, home.onClickMute);
         home._btnsToLeave.Add(Tween(home.btnMute.gameObject));
