@@ -259,7 +259,6 @@ namespace UnityEngine
             co.resumeFrame = Time.frameCount + 1;
             co.resumeTime = 0;
             co.endOfFrame = false;
-            co.waitingFor = null;
             if (current is WaitForSeconds)
             {
                 co.resumeTime = Time.time + ((WaitForSeconds)current).seconds;
@@ -268,14 +267,6 @@ namespace UnityEngine
             else if (current is WaitForEndOfFrame)
             {
                 co.endOfFrame = true;
-            }
-            else if (current is Coroutine)
-            {
-                co.waitingFor = (Coroutine)current;
-            }
-            else if (current is IEnumerator)
-            {
-                co.waitingFor = StartCoroutine(co.owner, (IEnumerator)current);
             }
         }
 
@@ -494,10 +485,7 @@ namespace UnityEngine
             {
                 if (Alive(co) && !co.endOfFrame)
                 {
-                    bool ready = co.waitingFor != null
-                        ? co.waitingFor.done
-                        : Time.frameCount >= co.resumeFrame && Time.time >= co.resumeTime - 0.0001f;
-                    if (ready)
+                    if (Time.frameCount >= co.resumeFrame && Time.time >= co.resumeTime - 0.0001f)
                     {
                         Step(co);
                     }

@@ -212,13 +212,13 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Finds an active object by name, or by path when the name holds '/'.
+        /// Finds an active object by name.
         /// </summary>
         public static GameObject Find(string name)
         {
             foreach (GameObject go in Host.AllObjects())
             {
-                if (go.activeInHierarchy && (go.name == name || Host.PathOf(go).EndsWith("/" + name) || Host.PathOf(go) == name))
+                if (go.activeInHierarchy && go.name == name)
                 {
                     return go;
                 }
@@ -255,11 +255,6 @@ namespace UnityEngine
         public T GetComponent<T>()
         {
             return owner.GetComponent<T>();
-        }
-
-        public Component GetComponent(Type type)
-        {
-            return owner.GetComponent(type);
         }
 
         public T[] GetComponents<T>()
@@ -348,7 +343,6 @@ namespace UnityEngine
         internal int resumeFrame;
         internal float resumeTime;
         internal bool endOfFrame;
-        internal Coroutine waitingFor;
     }
 
     public sealed class WaitForSeconds : YieldInstruction
