@@ -40,7 +40,7 @@ public class GameMultiplayer : DoodleGame
 
     protected override void Update()
     {
-        if (DoodleGame.GAME_PAUSED || DoodleGame.GAME_OVER) return;
+        if (DoodleGame.GAME_PAUSED || DoodleGame.GAME_OVER || !_gameStarted) return;
 
         if (Input.touchCount > 0)
             for (int i = 0; i < Input.touchCount; i++)

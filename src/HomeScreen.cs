@@ -249,6 +249,7 @@ public class HomeScreen : MonoBehaviour {
 				{
 					if (_packs[i]._isLocked) {
 						_packs[i].GetComponent<BtnTween>().onHide(0);
+						_packs[i]._myToggle.isOn = false;
 					} else {
 						if (!_packs[i]._myToggle.gameObject.activeSelf){
 							_packs[i]._myToggle.gameObject.SetActive(true);

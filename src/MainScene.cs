@@ -244,6 +244,7 @@ public static class MainScene
         multi._feedbackScoreB = Feedback("feedbackB", multiObj.transform);
         multi.spineEndAnimation = Node("endAnimation", multiObj.transform, false).AddComponent<SkeletonAnimation>();
         SimpleButton pauseA = Button("btnPauseA", multiObj.transform, () => { multi.onPauseGame(); pause.onSetGC(multi); });
+        pauseA.gameObject.AddComponent<AndroidBackBtn>();
         SimpleButton pauseB = Button("btnPauseB", multiObj.transform, () => { multi.onPauseGame(); pause.onSetGC(multi); });
         multi.Lobby = Node("Lobby", multiObj.transform, false);
         MultiplayerLobbyScreen lobby = multi.Lobby.AddComponent<MultiplayerLobbyScreen>();
@@ -339,7 +340,7 @@ public static class MainScene
         game.btnHint.AddComponent<CanvasGroup>();
         game._hintCostText = Label("cost", game.btnHint.transform);
         Button("btnWord", gameObj.transform, game.OnClickWord);
-        Button("btnPause", gameObj.transform, () => { game.onPauseGame(); pause.onSetGC(game); });
+        Button("btnPause", gameObj.transform, () => { game.onPauseGame(); pause.onSetGC(game); }).gameObject.AddComponent<AndroidBackBtn>();
         game._feedbackScore = Feedback("feedback", gameObj.transform);
         game.spineEndAnimation = Node("endAnimation", gameObj.transform, false).AddComponent<SkeletonAnimation>();
         game.tutorial = Node("tutorial", gameObj.transform, false).AddComponent<TutorialGame>();
@@ -484,6 +485,7 @@ public static class MainScene
     static GameObject Coins(string name, Transform parent, Transform target)
     {
         GameObject go = Node(name, parent, false);
+        go.transform.localPosition = new Vector3(0, -100, 0);
         SpriteParticleTarget particles = go.AddComponent<SpriteParticleTarget>();
         particles._spt = Blank("coin");
         particles._qttParticles = 5;

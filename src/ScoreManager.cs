@@ -79,7 +79,7 @@ public class ScoreManager : MonoBehaviour {
 		float startTime = Time.time;
 		int finalValue = Mathf.Abs(qttFinal);
 		
-		p_textToModify.text = TweenInt.ToString("0000");
+		p_textToModify.text = (tweenStart + TweenInt).ToString("0000");
 		
 		while (TweenInt < finalValue){
 			

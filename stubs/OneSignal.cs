@@ -1,5 +1,6 @@
 // Stand-in for the OneSignal push SDK: the StartInit builder keeps the handlers, and
-// OpenNotification (stub-only, for the host and tests) delivers a notification the user opened.
+// OpenNotification (stub-only, for the host and tests) delivers a notification the user opened;
+// one opened before EndInit (it launched the app) is delivered when EndInit sets the handler.
 using System.Collections.Generic;
 
 public class OSNotificationPayload
@@ -23,6 +24,7 @@ public class OneSignal
     public delegate void NotificationReceived(OSNotification notification);
 
     private static UnityBuilder builder = null;
+    private static OSNotificationOpenedResult launched = null;
 
     public class UnityBuilder
     {
@@ -44,6 +46,11 @@ public class OneSignal
         public void EndInit()
         {
             builder = this;
+            if (launched != null && opened != null)
+            {
+                opened(launched);
+                launched = null;
+            }
         }
     }
 
@@ -55,14 +62,15 @@ public class OneSignal
     // Stub-only: the user opened a notification carrying this data.
     public static void OpenNotification(Dictionary<string, object> additionalData)
     {
-        if (builder == null || builder.opened == null)
-        {
-            return;
-        }
         OSNotificationOpenedResult result = new OSNotificationOpenedResult();
         result.notification = new OSNotification();
         result.notification.payload = new OSNotificationPayload();
         result.notification.payload.additionalData = additionalData;
+        if (builder == null || builder.opened == null)
+        {
+            launched = result;
+            return;
+        }
         builder.opened(result);
     }
 }

@@ -108,6 +108,13 @@ public class EndGameSingleTests : GameTest
         Assert.Equal("246", TextOf("EndGameSingle/earned"));
         Assert.Equal(546, int.Parse(TextOf("EndGameSingle/total")));
         Assert.Equal(546, CoinController.MY_COINS);
+        Press("EndGameSingle/back");
+
+        // a video after a game of no points pays nothing: the total still reads the coins
+        ShowEnd(GameType.Easy, 0);
+        Press("EndGameSingle/btnVideo");
+        Host.Run(2);
+        Assert.Equal(546, int.Parse(TextOf("EndGameSingle/total")));
         Assert.Empty(Host.Errors);
     }
 

@@ -142,6 +142,18 @@ public class HomeTests : GameTest
         Assert.Equal(1f, Find(Pack(3)).transform.localScale.x);
         Assert.False(Active(Pack(1) + "/Toggle"));
         Assert.Equal("mix_off", Find("Home/btnMix").GetComponent<Image>().sprite.name);
+
+        // a chosen pack whose time runs out leaves the Mix
+        PackOf(2).expire = FreePack.CalcFutureTicks(600);
+        Restart();
+        Press("Home/btnMix");
+        Host.Run(1);
+        Press("Home/btnMix");
+        PackOf(2).expire = FreePack.CalcFutureTicks(-1);
+        Press("GameMode/back");
+        Host.Run(1);
+        Press("Home/btnMix");
+        Assert.False(Find(Pack(2) + "/Toggle").GetComponent<Toggle>().isOn);
         Assert.Empty(Host.Errors);
     }
 }

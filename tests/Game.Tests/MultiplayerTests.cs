@@ -54,7 +54,14 @@ public class MultiplayerTests : GameTest
         Assert.Equal(LanguageManager.GetWord("txt_game_multi_lobby_readyState"), TextOf("GameMultiplayer/Lobby/stateB"));
         Host.Run(0.5f);
         Assert.True(Active("GameMultiplayer/Lobby"));
-        Host.Run(3);
+        // A tap on a picture still falling in does nothing
+        while (Game._doodleObjs.Count == 0)
+        {
+            Host.Frame();
+        }
+        Tap(Game._doodleObjs[0]);
+        Assert.Empty(Host.Errors);
+        Host.Run(2);
         Assert.False(Active("GameMultiplayer/Lobby"));
         Assert.True(Active("GameMultiplayer/timerA") && Active("GameMultiplayer/timerB"));
         Assert.Equal(16, Game._doodleObjs.Count);

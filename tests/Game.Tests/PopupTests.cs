@@ -102,6 +102,25 @@ public class PopupTests : GameTest
         Host.Escape();
         Host.Frame();
         Assert.True(Active("Home"));
+
+        // in a game the back key pauses it
+        Host.Run(1);
+        Press(Pack(0));
+        Press("GameMode/btnEasy");
+        Host.Run(2);
+        Host.Escape();
+        Host.Frame();
+        Assert.True(Active("Pause/resume"));
+        Press("Pause/leave");
+        Host.Run(1);
+        Press(Pack(0));
+        Press("GameMode/btnMultiplayer");
+        Press("GameMultiplayer/Lobby/btnPlayerA");
+        Press("GameMultiplayer/Lobby/btnPlayerB");
+        Host.Run(6);
+        Host.Escape();
+        Host.Frame();
+        Assert.True(Active("Pause/resume"));
         Assert.Empty(Host.Errors);
     }
 
