@@ -24,13 +24,11 @@ public static class LanguageManager
 
 	// words[languageIndex][key]
 	private static List<Dictionary<string, string>> words = new List<Dictionary<string, string>>();
-	private static bool initialized = false;
 
 	public static void Init()
 	{
 		loadedLanguages = new List<string>();
 		words = new List<Dictionary<string, string>>();
-		initialized = true;
 
 		TextAsset asset = Resources.Load<TextAsset>(FILE_NAME);
 		if (asset == null)
@@ -80,17 +78,10 @@ public static class LanguageManager
 	}
 
 	/// <summary>
-	/// Makes the language at that index (in loadedLanguages) the current one. An index out of
-	/// range picks the first language.
+	/// Makes the language at that index (in loadedLanguages) the current one.
 	/// </summary>
 	public static void SetLanguage(int languageIndex)
 	{
-		if (!initialized)
-			Init();
-
-		if (languageIndex < 0 || languageIndex >= loadedLanguages.Count)
-			languageIndex = 0;
-
 		currentLanguageIndex = languageIndex;
 		currentLanguage = loadedLanguages.Count > 0 ? loadedLanguages[languageIndex] : string.Empty;
 	}
@@ -108,9 +99,6 @@ public static class LanguageManager
 	/// </summary>
 	public static string GetWord(int languageIndex, string key)
 	{
-		if (!initialized)
-			Init();
-
 		if (languageIndex >= 0 && languageIndex < words.Count)
 		{
 			string value;

@@ -58,9 +58,6 @@ public class NightTween : MonoBehaviour
 	/// </summary>
 	public static GameObject Create(GameObject target, float duration, NightTweenParams p)
 	{
-		if (p == null)
-			p = new NightTweenParams();
-
 		GameObject go = new GameObject("NightTween" + (target != null ? " " + target.name : string.Empty));
 		NightTween tween = go.AddComponent<NightTween>();
 
@@ -136,7 +133,7 @@ public class NightTween : MonoBehaviour
 			}
 
 			c.from = Read(c);
-			c.to = ToFloats(c.type, c.endValue, c.from);
+			c.to = ToFloats(c.endValue);
 
 			if (c.type == NTPropType.transformEulerAngles)
 			{
@@ -219,59 +216,19 @@ public class NightTween : MonoBehaviour
 		return new float[0];
 	}
 
-	// The end value as floats of the property's kind; a value of the wrong kind keeps the start.
-	private static float[] ToFloats(NTPropType type, object value, float[] from)
+	// The end value as floats, in the order Read gives the property's.
+	private static float[] ToFloats(object value)
 	{
-		float[] result = (float[])from.Clone();
-
 		if (value is Vector3)
-		{
-			Vector3 v = (Vector3)value;
-			float[] f = { v.x, v.y, v.z };
-			for (int i = 0; i < result.Length && i < f.Length; i++)
-				result[i] = f[i];
-		}
-		else if (value is Vector2)
-		{
-			Vector2 v = (Vector2)value;
-			if (IsVector3(type))
-			{
-				result[0] = v.x;
-				result[1] = v.y;
-				result[2] = 0;
-			}
-			else if (result.Length >= 2)
-			{
-				result[0] = v.x;
-				result[1] = v.y;
-			}
-		}
-		else if (value is float)
-		{
-			float v = (float)value;
-			for (int i = 0; i < result.Length; i++)
-				result[i] = v;
-		}
-		else if (value is Color)
+			return FromVector3((Vector3)value);
+		if (value is Vector2)
+			return FromVector2((Vector2)value);
+		if (value is Color)
 		{
 			Color v = (Color)value;
-			float[] f = { v.r, v.g, v.b, v.a };
-			for (int i = 0; i < result.Length && i < f.Length; i++)
-				result[i] = f[i];
+			return new float[] { v.r, v.g, v.b, v.a };
 		}
-		else
-		{
-			Debug.LogWarning("NightTween: a value of " + (value == null ? "null" : value.GetType().Name) + " does not fit " + type + ".");
-		}
-
-		return result;
-	}
-
-	private static bool IsVector3(NTPropType type)
-	{
-		return type == NTPropType.transformLocalScale
-			|| type == NTPropType.transformLocalPosition
-			|| type == NTPropType.transformEulerAngles;
+		return new float[] { (float)value };
 	}
 
 	private void Apply(Channel c, float p)
@@ -282,17 +239,10 @@ public class NightTween : MonoBehaviour
 		Write(c, v);
 	}
 
+	// The end value as it was given (angles too, not the short way's end).
 	private void ApplyEnd(Channel c)
 	{
-		float[] v = (float[])c.to.Clone();
-		if (c.type == NTPropType.transformEulerAngles)
-		{
-			// The angles given, as they were given.
-			float[] given = ToFloats(c.type, c.endValue, c.from);
-			for (int i = 0; i < v.Length; i++)
-				v[i] = given[i];
-		}
-		Write(c, v);
+		Write(c, ToFloats(c.endValue));
 	}
 
 	private static void Write(Channel c, float[] v)

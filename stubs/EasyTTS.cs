@@ -9,18 +9,12 @@ public static class EasyTTSUtil
     private const string EnginePkg = "standin.tts";
 
     private static string language = null;
-    private static string enginePackage = EnginePkg;
     private static List<string> spokenTexts = new List<string>();
 
-    // Stub-only: the language last given to Initialize, the engine in use, what was said.
+    // Stub-only: the language last given to Initialize, what was said.
     public static string Language
     {
         get { return language; }
-    }
-
-    public static string EnginePackage
-    {
-        get { return enginePackage; }
     }
 
     public static IReadOnlyList<string> SpokenTexts
@@ -36,7 +30,6 @@ public static class EasyTTSUtil
     public static void Initialize(string lang, string enginePkg)
     {
         language = lang;
-        enginePackage = enginePkg ?? EnginePkg;
     }
 
     public static string GetDefaultEngineName()

@@ -1,5 +1,5 @@
 // Stand-in for Flurry Analytics (KHD): the analytics object is created on first use, kept across
-// scenes, and keeps and logs the events.
+// scenes, and logs the events.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -26,9 +26,6 @@ namespace KHD
 
     public class FlurryAnalytics : MonoBehaviour
     {
-        // The names of the events logged, in order.
-        public List<string> Events = new List<string>();
-
         public void StartSession(string iosApiKey, string androidApiKey, bool sendErrorsToFlurry)
         {
             Debug.Log("Flurry: session started");
@@ -36,19 +33,16 @@ namespace KHD
 
         public void LogEvent(string eventName)
         {
-            Events.Add(eventName);
             Debug.Log("Flurry: event " + eventName);
         }
 
         public void LogEvent(string eventName, bool timed)
         {
-            Events.Add(eventName);
             Debug.Log("Flurry: event " + eventName + (timed ? " (timed)" : ""));
         }
 
         public void LogEventWithParameters(string eventName, Dictionary<string, string> parameters)
         {
-            Events.Add(eventName);
             Debug.Log("Flurry: event " + eventName + " " + Format(parameters));
         }
 

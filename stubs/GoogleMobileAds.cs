@@ -37,16 +37,52 @@ namespace GoogleMobileAds.Api
         public string Message { get; private set; }
     }
 
-    public class RewardBasedVideoAd
+    /// <summary>What both ads of the stand-in share: a load that succeeds at once, and showing a loaded ad.</summary>
+    public abstract class AdStandIn
+    {
+        protected bool loaded;
+
+        public event EventHandler<EventArgs> OnAdLoaded;
+        public event EventHandler<EventArgs> OnAdClosed;
+
+        protected void Load()
+        {
+            loaded = true;
+            if (OnAdLoaded != null)
+            {
+                OnAdLoaded(this, EventArgs.Empty);
+            }
+        }
+
+        public bool IsLoaded()
+        {
+            return loaded;
+        }
+
+        public void Show()
+        {
+            if (!loaded)
+            {
+                return;
+            }
+            Opened();
+            loaded = false;
+            if (OnAdClosed != null)
+            {
+                OnAdClosed(this, EventArgs.Empty);
+            }
+        }
+
+        /// <summary>Raises what the ad raises between opening and closing.</summary>
+        protected abstract void Opened();
+    }
+
+    public class RewardBasedVideoAd : AdStandIn
     {
         private static RewardBasedVideoAd instance = new RewardBasedVideoAd();
 
-        private bool loaded;
-
-        public event EventHandler<EventArgs> OnAdLoaded;
         public event EventHandler<EventArgs> OnAdStarted;
         public event EventHandler<Reward> OnAdRewarded;
-        public event EventHandler<EventArgs> OnAdClosed;
 
         public static RewardBasedVideoAd Instance
         {
@@ -59,24 +95,11 @@ namespace GoogleMobileAds.Api
 
         public void LoadAd(AdRequest request, string adUnitId)
         {
-            loaded = true;
-            if (OnAdLoaded != null)
-            {
-                OnAdLoaded(this, EventArgs.Empty);
-            }
+            Load();
         }
 
-        public bool IsLoaded()
+        protected override void Opened()
         {
-            return loaded;
-        }
-
-        public void Show()
-        {
-            if (!loaded)
-            {
-                return;
-            }
             if (OnAdStarted != null)
             {
                 OnAdStarted(this, EventArgs.Empty);
@@ -85,24 +108,15 @@ namespace GoogleMobileAds.Api
             {
                 OnAdRewarded(this, new Reward("reward", 1));
             }
-            loaded = false;
-            if (OnAdClosed != null)
-            {
-                OnAdClosed(this, EventArgs.Empty);
-            }
         }
     }
 
-    public class InterstitialAd
+    public class InterstitialAd : AdStandIn
     {
-        private bool loaded;
-
-        public event EventHandler<EventArgs> OnAdLoaded;
 #pragma warning disable 0067 // the stand-in never fails to load
         public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
 #pragma warning restore 0067
         public event EventHandler<EventArgs> OnAdOpening;
-        public event EventHandler<EventArgs> OnAdClosed;
 
         public InterstitialAd(string adUnitId)
         {
@@ -110,32 +124,14 @@ namespace GoogleMobileAds.Api
 
         public void LoadAd(AdRequest request)
         {
-            loaded = true;
-            if (OnAdLoaded != null)
-            {
-                OnAdLoaded(this, EventArgs.Empty);
-            }
+            Load();
         }
 
-        public bool IsLoaded()
+        protected override void Opened()
         {
-            return loaded;
-        }
-
-        public void Show()
-        {
-            if (!loaded)
-            {
-                return;
-            }
             if (OnAdOpening != null)
             {
                 OnAdOpening(this, EventArgs.Empty);
-            }
-            loaded = false;
-            if (OnAdClosed != null)
-            {
-                OnAdClosed(this, EventArgs.Empty);
             }
         }
 

@@ -29,7 +29,6 @@ public class OneSignal
     public class UnityBuilder
     {
         internal NotificationOpened opened;
-        internal NotificationReceived received;
 
         public UnityBuilder HandleNotificationOpened(NotificationOpened handler)
         {
@@ -39,7 +38,6 @@ public class OneSignal
 
         public UnityBuilder HandleNotificationReceived(NotificationReceived handler)
         {
-            received = handler;
             return this;
         }
 

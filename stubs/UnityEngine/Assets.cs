@@ -64,12 +64,6 @@ namespace UnityEngine
             Data.ints[key] = value;
         }
 
-        public static float GetFloat(string key, float defaultValue = 0)
-        {
-            float v;
-            return Data.floats.TryGetValue(key, out v) ? v : defaultValue;
-        }
-
         public static void SetFloat(string key, float value)
         {
             Remove(key);
@@ -86,11 +80,6 @@ namespace UnityEngine
         {
             Remove(key);
             Data.strings[key] = value;
-        }
-
-        public static bool HasKey(string key)
-        {
-            return Data.ints.ContainsKey(key) || Data.floats.ContainsKey(key) || Data.strings.ContainsKey(key);
         }
 
         public static void DeleteAll()
@@ -167,9 +156,9 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// Unity's serializer, as far as the game sees it: the fields the inspector shows (public or
-    /// [SerializeField]) of a new component are never null (empty strings, lists, arrays, events
-    /// and [Serializable] classes), and Instantiate copies fields pointing references inside the
+    /// Unity's serializer, as far as the game sees it: the public fields the inspector shows of a
+    /// new component are never null (empty strings, lists, arrays, events and [Serializable]
+    /// classes), and Instantiate copies fields pointing references inside the
     /// copied hierarchy at the copies.
     /// </summary>
     internal static class Serialization
@@ -189,7 +178,7 @@ namespace UnityEngine
 
         static bool Shown(FieldInfo f)
         {
-            return (f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false);
+            return f.IsPublic && !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false);
         }
 
         internal static void FillDefaults(object target, int depth = 0)

@@ -54,11 +54,6 @@ namespace UnityEngine
             get { return objects.Where(o => !o.destroyed && !o.isPrefab && o.transform.parent == null).ToList(); }
         }
 
-        internal static int RootIndex(GameObject go)
-        {
-            return Roots.IndexOf(go);
-        }
-
         public static string PathOf(GameObject go)
         {
             Transform p = go.transform.parent;
@@ -200,7 +195,7 @@ namespace UnityEngine
                     b.awoken = true;
                     Send(b, "Awake");
                 }
-                bool on = go.activeInHierarchy && b.enabled && !b.destroyed;
+                bool on = go.activeInHierarchy && !b.destroyed;
                 if (on && !b.running)
                 {
                     b.running = true;
@@ -211,10 +206,11 @@ namespace UnityEngine
                     b.running = false;
                     Send(b, "OnDisable");
                 }
-            }
-            if (!go.activeInHierarchy)
-            {
-                StopCoroutines(go);
+                MonoBehaviour mb = b as MonoBehaviour;
+                if (!on && mb != null)
+                {
+                    StopCoroutines(mb);
+                }
             }
             foreach (Transform child in go.transform.children.ToArray())
             {
@@ -284,17 +280,6 @@ namespace UnityEngine
             foreach (Coroutine co in coroutines)
             {
                 if (co.owner == owner)
-                {
-                    co.done = true;
-                }
-            }
-        }
-
-        static void StopCoroutines(GameObject go)
-        {
-            foreach (Coroutine co in coroutines)
-            {
-                if ((object)co.owner != null && co.owner.gameObject == go)
                 {
                     co.done = true;
                 }
@@ -566,7 +551,7 @@ namespace UnityEngine
                 return;
             }
             LayoutGroup group = go.GetComponent<LayoutGroup>();
-            if (group != null && group.enabled)
+            if (group != null)
             {
                 group.Arrange();
             }
@@ -632,17 +617,11 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>A touch that begins at this screen point in the next frame.</summary>
-        public static void Touch(Vector2 screenPoint)
-        {
-            Input.AddTouch(screenPoint);
-        }
-
-        /// <summary>Touches the screen where the object stands.</summary>
+        /// <summary>A touch that begins where the object stands, in the next frame.</summary>
         public static void Tap(GameObject go)
         {
             Vector3 p = Camera.main.WorldToScreenPoint(go.transform.position);
-            Touch(new Vector2(p.x, p.y));
+            Input.AddTouch(new Vector2(p.x, p.y));
         }
 
         /// <summary>The Escape (Android back) key comes up in the next frame.</summary>

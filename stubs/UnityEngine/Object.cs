@@ -265,24 +265,9 @@ namespace UnityEngine
 
     public class Behaviour : Component
     {
-        bool isEnabled = true;
-
-        public bool enabled
-        {
-            get { return isEnabled; }
-            set
-            {
-                if (isEnabled != value)
-                {
-                    isEnabled = value;
-                    Host.Refresh(gameObject);
-                }
-            }
-        }
-
         public bool isActiveAndEnabled
         {
-            get { return isEnabled && gameObject.activeInHierarchy; }
+            get { return gameObject.activeInHierarchy; }
         }
 
         internal bool awoken;

@@ -35,22 +35,17 @@ namespace UnityEngine
 
     public sealed class Shader : Object
     {
-        static Dictionary<string, Texture> globalTextures = new Dictionary<string, Texture>();
-
         public static void SetGlobalTexture(string propertyName, Texture tex)
         {
-            globalTextures[propertyName] = tex;
         }
     }
 
     public class Material : Object
     {
         readonly Dictionary<string, float> floats = new Dictionary<string, float>();
-        public Shader shader;
 
         public Material(Shader shader)
         {
-            this.shader = shader;
         }
 
         public void SetFloat(string propertyName, float value)

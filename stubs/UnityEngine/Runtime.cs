@@ -34,7 +34,6 @@ namespace UnityEngine
     {
         public Vector2 position;
         public TouchPhase phase;
-        public int fingerId;
     }
 
     public enum KeyCode
@@ -64,7 +63,7 @@ namespace UnityEngine
 
         internal static void AddTouch(Vector2 position)
         {
-            queued.Add(new Touch { position = position, phase = TouchPhase.Began, fingerId = queued.Count });
+            queued.Add(new Touch { position = position, phase = TouchPhase.Began });
         }
 
         internal static void AddKeyUp(KeyCode key)
@@ -102,7 +101,6 @@ namespace UnityEngine
 
     public sealed class Camera : Behaviour
     {
-        public bool orthographic = true;
         public float orthographicSize = 6.4f;
 
         /// <summary>The first enabled camera in the scene.</summary>
@@ -144,8 +142,6 @@ namespace UnityEngine
 
     public class Collider2D : Behaviour
     {
-        public Vector2 offset;
-
         internal virtual bool OverlapPoint(Vector2 point)
         {
             return false;
@@ -159,7 +155,7 @@ namespace UnityEngine
         internal override bool OverlapPoint(Vector2 point)
         {
             Vector3 scale = transform.lossyScale;
-            Vector3 centre = transform.position + Vector3.Scale(offset, scale);
+            Vector3 centre = transform.position;
             return Math.Abs(point.x - centre.x) <= Math.Abs(size.x * scale.x) / 2 && Math.Abs(point.y - centre.y) <= Math.Abs(size.y * scale.y) / 2;
         }
     }
@@ -302,11 +298,6 @@ namespace UnityEngine
 
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class HideInInspector : Attribute
-    {
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class SerializeField : Attribute
     {
     }
 

@@ -120,7 +120,7 @@ namespace UnityEngine
 
         public int GetSiblingIndex()
         {
-            return parentTransform == null ? Host.RootIndex(gameObject) : parentTransform.children.IndexOf(this);
+            return parentTransform.children.IndexOf(this);
         }
 
         /// <summary>

@@ -96,52 +96,38 @@ namespace UnityEngine.UI
         public bool childForceExpandWidth = true;
         public bool childForceExpandHeight = true;
 
-        internal abstract void Arrange();
+        internal abstract bool Horizontal { get; }
 
-        protected List<RectTransform> ActiveChildren()
+        /// <summary>Shares its width among its children left to right, or its height top to bottom.</summary>
+        internal void Arrange()
         {
-            List<RectTransform> list = new List<RectTransform>();
+            Vector2 size = ((RectTransform)transform).sizeDelta;
+            List<RectTransform> children = new List<RectTransform>();
             for (int i = 0; i < transform.childCount; i++)
             {
                 if (transform.GetChild(i).gameObject.activeSelf)
                 {
-                    list.Add((RectTransform)transform.GetChild(i));
+                    children.Add((RectTransform)transform.GetChild(i));
                 }
             }
-            return list;
+            float cell = (Horizontal ? size.x : size.y) / children.Count;
+            for (int i = 0; i < children.Count; i++)
+            {
+                float z = children[i].localPosition.z;
+                children[i].localPosition = Horizontal ? new Vector3(-size.x / 2 + cell / 2 + i * cell, 0, z) : new Vector3(0, size.y / 2 - cell / 2 - i * cell, z);
+                children[i].sizeDelta = new Vector2(childForceExpandWidth ? (Horizontal ? cell : size.x) : children[i].sizeDelta.x, childForceExpandHeight ? (Horizontal ? size.y : cell) : children[i].sizeDelta.y);
+            }
         }
     }
 
-    /// <summary>Shares its width among its children, left to right.</summary>
     public class HorizontalLayoutGroup : LayoutGroup
     {
-        internal override void Arrange()
-        {
-            Vector2 size = ((RectTransform)transform).sizeDelta;
-            List<RectTransform> children = ActiveChildren();
-            float cell = size.x / children.Count;
-            for (int i = 0; i < children.Count; i++)
-            {
-                children[i].localPosition = new Vector3(-size.x / 2 + cell / 2 + i * cell, 0, children[i].localPosition.z);
-                children[i].sizeDelta = new Vector2(childForceExpandWidth ? cell : children[i].sizeDelta.x, childForceExpandHeight ? size.y : children[i].sizeDelta.y);
-            }
-        }
+        internal override bool Horizontal { get { return true; } }
     }
 
-    /// <summary>Shares its height among its children, top to bottom.</summary>
     public class VerticalLayoutGroup : LayoutGroup
     {
-        internal override void Arrange()
-        {
-            Vector2 size = ((RectTransform)transform).sizeDelta;
-            List<RectTransform> children = ActiveChildren();
-            float cell = size.y / children.Count;
-            for (int i = 0; i < children.Count; i++)
-            {
-                children[i].localPosition = new Vector3(0, size.y / 2 - cell / 2 - i * cell, children[i].localPosition.z);
-                children[i].sizeDelta = new Vector2(childForceExpandWidth ? size.x : children[i].sizeDelta.x, childForceExpandHeight ? cell : children[i].sizeDelta.y);
-            }
-        }
+        internal override bool Horizontal { get { return false; } }
     }
 }
 
@@ -185,11 +171,6 @@ namespace UnityEngine.Events
             calls.Add(call);
         }
 
-        public void RemoveListener(UnityAction call)
-        {
-            calls.Remove(call);
-        }
-
         public void RemoveAllListeners()
         {
             calls.Clear();
@@ -214,11 +195,6 @@ namespace UnityEngine.Events
             calls.Add(call);
         }
 
-        public void RemoveListener(UnityAction<T0> call)
-        {
-            calls.Remove(call);
-        }
-
         public void RemoveAllListeners()
         {
             calls.Clear();
@@ -238,7 +214,6 @@ namespace UnityEngine.EventSystems
 {
     public class PointerEventData
     {
-        public Vector2 position;
     }
 
     public interface IEventSystemHandler

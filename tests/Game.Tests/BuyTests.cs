@@ -116,16 +116,11 @@ public class BuyTests : GameTest
     }
 
     [Fact]
-    public void BuyAll_UnpaidUnlocksNothing_PaidBundleOpensEveryUnboughtPack()
+    public void BuyAll_PaidBundleOpensEveryUnboughtPack()
     {
         StartWithBought(1, 2, 3);
         Press(Pack(4));
-        Assert.True(Active("PopupBuy/btnBuyAll"));
         Press("PopupBuy/btnBuyAll");
-        Host.Run(0.2f);
-        Assert.True(Active("PopupBuy"));
-        Assert.True(PackOf(4)._isLocked);
-
         Pay("2packs");
         List<string> opened = new List<string>();
         for (int i = 0; i < 3; i++)

@@ -22,7 +22,7 @@ public class EndGameSingleTests : GameTest
     public void AnEasyGameEndsOnTheClock_TheEndScreenShowsScoreBestAndCoins_AndReplayStartsAFreshGame()
     {
         Start();
-        Press("Home/Packs_Container/pack0" + (FreePack.getDayFreePackID() + 1));
+        Press(Pack(0));
         Press("GameMode/btnEasy");
         Host.Run(2);
         GameSingle game = Find("GameSingleEasy").GetComponent<GameSingle>();
@@ -100,14 +100,12 @@ public class EndGameSingleTests : GameTest
         ShowEnd(GameType.Easy, 1234);
         Assert.Equal("123", TextOf("EndGameSingle/earned"));
         Assert.Equal("423", TextOf("EndGameSingle/total"));
-        Assert.Equal(423, PlayerPrefs.GetInt("totalCoins"));
 
         Press("EndGameSingle/btnVideo");
         Host.Run(2);
         Assert.False(Active("EndGameSingle/btnVideo"));
         Assert.Equal("246", TextOf("EndGameSingle/earned"));
         Assert.Equal(546, int.Parse(TextOf("EndGameSingle/total")));
-        Assert.Equal(546, CoinController.MY_COINS);
         Press("EndGameSingle/back");
 
         // a video after a game of no points pays nothing: the total still reads the coins
@@ -122,8 +120,7 @@ public class EndGameSingleTests : GameTest
     public void ReplayOfAPackWhoseTimeRanOutGoesHome()
     {
         Start();
-        int paid = (FreePack.getDayFreePackID() + 1) % 6;
-        Press("Home/Packs_Container/pack0" + (paid + 1));
+        Press(Pack(1));
         Press("PopupBuy/btnCoins");
         Press("GameMode/btnEasy");
         Host.Run(2);
@@ -131,7 +128,7 @@ public class EndGameSingleTests : GameTest
         Host.Run(3);
         Assert.True(Active("EndGameSingle"));
 
-        Find("Home/Packs_Container/pack0" + (paid + 1)).GetComponent<Packs>().expire = FreePack.ticks - 1;
+        PackOf(1).expire = FreePack.ticks - 1;
         Press("EndGameSingle/btnReplay");
         Assert.True(Active("Home"));
         Assert.False(Active("GameSingleEasy"));

@@ -5,22 +5,13 @@ using Xunit;
 
 public class GameModeTests : GameTest
 {
-    static string FreePackPath()
-    {
-        return "Home/Packs_Container/pack0" + (FreePack.getDayFreePackID() + 1);
-    }
-
     [Fact]
     public void EnteringShowsThePack_TheTutorialOnce_AndEasyOpensTheGame()
     {
         Start();
-        int free = FreePack.getDayFreePackID();
-
-        Press(FreePackPath());
-        Assert.True(Active("GameMode"));
-        Assert.Equal(LanguageManager.GetWord("txt_pack_" + InAppHandler.prodIds[free]).ToUpper(), TextOf("GameMode/title"));
+        Press(Pack(0));
         Assert.Equal("300", TextOf("GameMode/coins"));
-        Assert.Equal(HomeScreen.Instance._popupBuy._packSpt[free], Find("GameMode/icon").GetComponent<Image>().sprite);
+        Assert.Equal(HomeScreen.Instance._popupBuy._packSpt[FreePack.getDayFreePackID()], Find("GameMode/icon").GetComponent<Image>().sprite);
         Assert.Equal("English", TextOf("GameMode/language"));
         Assert.True(Active("GameMode/timer"));
         Assert.True(Active("GameMode/tutorial"));
@@ -28,7 +19,7 @@ public class GameModeTests : GameTest
         Press("GameMode/back");
         Assert.True(Active("Home"));
         Host.Run(1);
-        Press(FreePackPath());
+        Press(Pack(0));
         Assert.False(Active("GameMode/tutorial"));
 
         Press("GameMode/btnEasy");
@@ -43,7 +34,7 @@ public class GameModeTests : GameTest
     public void LanguageArrowsWrapBothWays_AreKept_AndTheGameShowsItsWords()
     {
         Start();
-        Press(FreePackPath());
+        Press(Pack(0));
 
         Press("GameMode/btnPrevLang");
         Assert.Equal("Português", TextOf("GameMode/language"));
@@ -68,7 +59,7 @@ public class GameModeTests : GameTest
 
         Restart();
         Host.Run(1);
-        Press(FreePackPath());
+        Press(Pack(0));
         Assert.Equal("Italiano", TextOf("GameMode/language"));
         Assert.Empty(Host.Errors);
     }

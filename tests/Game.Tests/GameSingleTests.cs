@@ -13,7 +13,7 @@ public class GameSingleTests : GameTest
             PlayerPrefs.SetInt("tutorialGameState", 1);
         }
         Random.InitState(7);
-        Press("Home/Packs_Container/pack0" + (FreePack.getDayFreePackID() + 1));
+        Press(Pack(0));
         Press("GameMode/" + button);
         Host.Run(3);
         return Find(game).GetComponent<GameSingle>();

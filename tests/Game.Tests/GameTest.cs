@@ -68,4 +68,21 @@ public abstract class GameTest
         Assert.True(Host.Press(Find(path)), path + " is not active");
         Host.Frame();
     }
+
+    /// <summary>Presses and returns what the device printed (the stand-ins print what it would show).</summary>
+    protected static string Printed(string path)
+    {
+        TextWriter output = Console.Out;
+        StringWriter printed = new StringWriter();
+        Console.SetOut(printed);
+        try
+        {
+            Press(path);
+        }
+        finally
+        {
+            Console.SetOut(output);
+        }
+        return printed.ToString();
+    }
 }

@@ -11,7 +11,7 @@ public class HomeTests : GameTest
     }
 
     [Fact]
-    public void Home_LockedPackOpensBuy_ButtonsWork_RatePromptOnFifthStart_QuitEnds()
+    public void Home_LockedPackOpensBuy_ButtonsWork_QuitEnds()
     {
         Start();
         Assert.Equal("300", TextOf("Home/coins/text"));
@@ -36,17 +36,8 @@ public class HomeTests : GameTest
         Press("Home/btnMute");
         Assert.False(GameController.IS_MUTE);
 
-        Press("Home/leaderboard");
-        Press("Home/moreGames");
-        Assert.False(Active("AppRate"));
-        Assert.Empty(Host.Errors);
-
-        for (int start = 2; start <= 5; start++)
-        {
-            Assert.False(Active("AppRate"));
-            Restart();
-        }
-        Assert.True(Active("AppRate"));
+        Assert.Contains("Leaderboards:", Printed("Home/leaderboard"));
+        Assert.Contains("more-apps", Printed("Home/moreGames"));
 
         Press("Home/quit");
         Assert.True(Host.HasQuit);

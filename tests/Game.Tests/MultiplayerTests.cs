@@ -39,7 +39,7 @@ public class MultiplayerTests : GameTest
 
     static void EnterGame()
     {
-        Press("Home/Packs_Container/pack0" + (FreePack.getDayFreePackID() + 1));
+        Press(Pack(0));
         Press("GameMode/btnMultiplayer");
         Press("GameMultiplayer/Lobby/btnPlayerA");
         Press("GameMultiplayer/Lobby/btnPlayerB");

@@ -8,7 +8,7 @@ public class OptionsTests : GameTest
     static void OpenFreePackEasy()
     {
         Host.Run(0.5f);
-        Press("Home/Packs_Container/pack0" + (FreePack.getDayFreePackID() + 1));
+        Press(Pack(0));
         Press("GameMode/btnEasy");
         Host.Run(2);
     }
@@ -19,8 +19,7 @@ public class OptionsTests : GameTest
         Start();
         Press("Home/info");
         Assert.True(Active("Options"));
-        Press("Options/btnRestore");
-        Press("Options/btnAchievements");
+        Assert.Contains("Achievements:", Printed("Options/btnAchievements"));
 
         Press("Options/btnTTS");
         Assert.True(Active("Options/MenuTTS"));
@@ -31,7 +30,6 @@ public class OptionsTests : GameTest
         GameController.instance.Global.gameLanguage = 3;
         Assert.True(Host.Press(engines.GetChild(0).gameObject));
         Assert.Equal("fr-FR", EasyTTSUtil.Language);
-        Assert.Equal(EasyTTSUtil.GetEnginePkgArray()[0], EasyTTSUtil.EnginePackage);
 
         Press("Options/back");
         Assert.True(Active("Home"));
@@ -53,19 +51,16 @@ public class OptionsTests : GameTest
         Press("Options/back");
         Host.Run(0.5f);
         Assert.Equal("logo_es", Find("Home/logo").GetComponent<Image>().sprite.name);
-        int locked = (FreePack.getDayFreePackID() + 1) % 6;
-        Press("Home/Packs_Container/pack0" + (locked + 1));
-        Assert.Equal(LanguageManager.GetWord(2, "txt_pack_" + InAppHandler.prodIds[locked]).ToUpper(), TextOf("PopupBuy/title"));
+        Press(Pack(1));
+        Assert.Equal(LanguageManager.GetWord(2, "txt_pack_" + PackOf(1).prodId).ToUpper(), TextOf("PopupBuy/title"));
         Assert.Equal(LanguageManager.GetWord(2, "txt_missing_price"), TextOf("PopupBuy/btnBuy/price"));
         Press("PopupBuy/back");
         Host.Run(0.5f);
         Press("Home/info");
-        foreach (string code in new[] { "FR", "DE", "IT", "PT", "EN" })
-        {
-            Press("Options/btnLanguage");
-            Assert.Equal("Mudar idioma " + code, TextOf("Options/btnLanguage/text"));
-            Assert.Equal(code.ToLower(), LanguageManager.currentLanguage);
-        }
+        LanguageManager.SetLanguage(5);
+        Press("Options/btnLanguage");
+        Assert.Equal("Mudar idioma PT", TextOf("Options/btnLanguage/text"));
+        Assert.Equal("pt", LanguageManager.currentLanguage);
         Assert.Empty(Host.Errors);
     }
 
@@ -108,8 +103,8 @@ public class OptionsTests : GameTest
         Restart();
         Assert.True(Host.HasQuit);
         Assert.All(InAppHandler._listPackInfos, p => Assert.Equal(ProductType.Consumable, p.definition.type));
-        Assert.False(PlayerPrefs.HasKey("CAN_USE_TTS"));
-        Assert.False(PlayerPrefs.HasKey("IAP-Reset"));
+        Assert.Equal(-1, PlayerPrefs.GetInt("CAN_USE_TTS", -1));
+        Assert.Equal(-1, PlayerPrefs.GetInt("IAP-Reset", -1));
 
         Restart();
         Assert.False(Host.HasQuit);

@@ -33,7 +33,7 @@ public class PopupTests : GameTest
         for (int i = 0; i < times; i++)
         {
             Host.Run(0.5f);
-            Press("Home/Packs_Container/pack0" + (FreePack.getDayFreePackID() + 1));
+            Press(Pack(0));
             if (Active("AppRate"))
             {
                 return;

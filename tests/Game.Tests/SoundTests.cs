@@ -25,7 +25,7 @@ public class SoundTests : GameTest
         BGM bgm = BGM.instance;
         Assert.Equal(0.7f, bgm.homeSource.volume, 3);
         Find("GameSingleEasy").GetComponent<GameSingle>().GameTime = 8;
-        Press("Home/Packs_Container/pack0" + (FreePack.getDayFreePackID() + 1));
+        Press(Pack(0));
         Assert.True(Playing("FS_Botao_Clique"));
         Press("GameMode/btnEasy");
         Host.Run(1);

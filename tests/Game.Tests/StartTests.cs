@@ -16,11 +16,10 @@ public class StartTests : GameTest
             Assert.True(Active("Home/Packs_Container/pack0" + i));
         }
 
-        int free = FreePack.getDayFreePackID();
-        Press("Home/Packs_Container/pack0" + (free + 1));
+        Press(Pack(0));
 
         Assert.True(Active("GameMode"));
-        Assert.Equal(LanguageManager.GetWord("txt_pack_" + InAppHandler.prodIds[free]).ToUpper(), TextOf("GameMode/title"));
+        Assert.Equal(LanguageManager.GetWord("txt_pack_" + PackOf(0).prodId).ToUpper(), TextOf("GameMode/title"));
         Assert.Equal(GameAccessType.FreeOfDay, GameController.instance.accessType);
         Assert.Empty(Host.Errors);
     }

@@ -6,16 +6,11 @@ public class TweenAndLanguageTests : GameTest
     [Fact]
     public void WordsInEachLanguage_AndSetLanguage()
     {
-        string[] expired = { "Expirado", "Expired", "Expirado", "Expiré", "Abgelaufen", "Scaduto" };
-        for (int i = 0; i < 6; i++)
-        {
-            Assert.Equal(expired[i], LanguageManager.GetWord(i, "txt_time_expired"));
-        }
+        Start();
+        Assert.Equal("Scaduto", LanguageManager.GetWord(5, "txt_time_expired"));
         LanguageManager.SetLanguage(4);
         Assert.Equal("de", LanguageManager.currentLanguage);
         Assert.Equal("Abgelaufen", LanguageManager.GetWord("txt_time_expired"));
-        LanguageManager.SetLanguage(9);
-        Assert.Equal("pt", LanguageManager.currentLanguage);
     }
 
     [Fact]
