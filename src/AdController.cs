@@ -133,6 +133,11 @@ public class AdController : MonoBehaviour{
       }
     } else {
       interstitial.Destroy();
+      interstitial = new InterstitialAd("YOUR_INTERSTITIAL_AD_UNIT_ID");
+      interstitial.OnAdLoaded += OnAdAvailable;
+      interstitial.OnAdFailedToLoad += OnAdNotAvailable;
+      interstitial.OnAdOpening += OnAdStarted;
+      interstitial.OnAdClosed += OnAdFinished;
       print("Interstitial close Ad.");
     }
 

@@ -98,6 +98,7 @@ public class AppRate : SimplePopup
         hoursNow = hoursNow.AddHours(_hoursBetweenPrompts);
         string ticks = hoursNow.Ticks.ToString("0");
         PlayerPrefs.SetString("hoursToPrompt", ticks);
+        PlayerPrefs.SetInt("hoursPromptedShow", 0);
 
     }
 
@@ -153,7 +154,11 @@ public class AppRate : SimplePopup
     public static void OnOpenURL()
     {
         string url = string.Empty;
+#if UNITY_ANDROID || UNITY_EDITOR
         url = androidPage;
+#elif UNITY_IOS
+        url = iosPage;
+#endif
         Application.OpenURL(url);
     }
 }

@@ -29,9 +29,9 @@ public class FreePack
         TimeSpan t = (new System.DateTime(targetTick)).Subtract(System.DateTime.Now);
         string p = string.Empty;
 
-        if (t.Hours > 0)
+        if (t.TotalHours >= 1)
         {
-            p += t.Hours.ToString() + "h ";
+            p += ((int)t.TotalHours).ToString() + "h ";
             p += t.Minutes.ToString() + "m ";
             p += t.Seconds.ToString() + "s";
         }

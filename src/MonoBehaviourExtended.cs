@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 using UnityEngine.UI;
 
 /// <summary>
@@ -74,7 +75,7 @@ public class MonoBehaviourExtended : MonoBehaviour
 					// back to 1, and the result is clamped to 0..1, so "volume(2)" plays at 1.
 					if(!volumeString.Contains("~"))
 					{
-						if(!float.TryParse(volumeString, out volume))
+						if(!float.TryParse(volumeString, NumberStyles.Float, CultureInfo.InvariantCulture, out volume))
 							volume = 1;
 					}
 					else
@@ -84,7 +85,7 @@ public class MonoBehaviourExtended : MonoBehaviour
 
 						// Index 1 always exists here because the text contains "~". Any further
 						// parts are ignored.
-						if(float.TryParse(volumeString.Split('~')[0], out min) && float.TryParse(volumeString.Split('~')[1], out max))
+						if(float.TryParse(volumeString.Split('~')[0], NumberStyles.Float, CultureInfo.InvariantCulture, out min) && float.TryParse(volumeString.Split('~')[1], NumberStyles.Float, CultureInfo.InvariantCulture, out max))
 							volume = UnityEngine.Random.Range(min, max);
 						else
 							volume = 1;
@@ -197,7 +198,7 @@ public class MonoBehaviourExtended : MonoBehaviour
 					volumeString = volumeString.Substring(0, volumeStart);
 					if(!volumeString.Contains("~"))
 					{
-						if(!float.TryParse(volumeString, out volume))
+						if(!float.TryParse(volumeString, NumberStyles.Float, CultureInfo.InvariantCulture, out volume))
 							volume = 1;
 					}
 					else
@@ -205,7 +206,7 @@ public class MonoBehaviourExtended : MonoBehaviour
 						float min = 0;
 						float max = 0;
 						
-						if(float.TryParse(volumeString.Split('~')[0], out min) && float.TryParse(volumeString.Split('~')[1], out max))
+						if(float.TryParse(volumeString.Split('~')[0], NumberStyles.Float, CultureInfo.InvariantCulture, out min) && float.TryParse(volumeString.Split('~')[1], NumberStyles.Float, CultureInfo.InvariantCulture, out max))
 							volume = UnityEngine.Random.Range(min, max);
 						else
 							volume = 1;

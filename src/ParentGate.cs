@@ -57,12 +57,13 @@ public class ParentGate : SimplePopup
             if (numLocalized.Languages[i].language == LanguageManager.currentLanguage)
             {
                 currentIndex = i;
-                this._sortedIndex.Add(Random.Range(0, numLocalized.Languages[i].values.Count));
-                this._sortedIndex.Add(Random.Range(0, numLocalized.Languages[i].values.Count));
-                this._sortedIndex.Add(Random.Range(0, numLocalized.Languages[i].values.Count));
                 break;
             }
         }
+
+        this._sortedIndex.Add(Random.Range(0, numLocalized.Languages[currentIndex].values.Count));
+        this._sortedIndex.Add(Random.Range(0, numLocalized.Languages[currentIndex].values.Count));
+        this._sortedIndex.Add(Random.Range(0, numLocalized.Languages[currentIndex].values.Count));
 
         sortedNumbersText.text = numLocalized.Languages[currentIndex].values[_sortedIndex[0]] + ", " +
                                  numLocalized.Languages[currentIndex].values[_sortedIndex[1]] + ", " +

@@ -57,6 +57,7 @@ public class PopupBuy : SimplePopup
         }
 
         string prodIDAll = total + "packs";
+        this.allPacksInfo = new PackInfo();
         foreach (PackInfo i in GameController.instance.listAllPacksInfo)
         {
             if (prodIDAll == i.id)

@@ -31,7 +31,7 @@ public class ScoreManager : MonoBehaviour {
 			
 			// currScore already includes qtt, so with an old total of 200 and qtt 50 the text
 			// counts 0200 to 0250.
-			p_textToModify.text = (currScore - finalValue + TweenInt).ToString("0000");
+			p_textToModify.text = (currScore - qtt + (qtt < 0 ? -TweenInt : TweenInt)).ToString("0000");
 			
 			yield return new WaitForEndOfFrame();
 		}

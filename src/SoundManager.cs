@@ -169,10 +169,10 @@ public class SoundManager : MonoBehaviour
 			{
 				clips.Remove(clip);
 				clipsUseCount.Remove(clip);
+				
+				if(clipsNames.ContainsKey(clip.name))
+					clipsNames.Remove(clip.name);
 			}
-			
-			if(clipsNames.ContainsKey(clip.name))
-				clipsNames.Remove(clip.name);
 		}
 	}
 	

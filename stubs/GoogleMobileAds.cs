@@ -117,6 +117,7 @@ namespace GoogleMobileAds.Api
         public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
 #pragma warning restore 0067
         public event EventHandler<EventArgs> OnAdOpening;
+        private bool destroyed;
 
         public InterstitialAd(string adUnitId)
         {
@@ -124,7 +125,10 @@ namespace GoogleMobileAds.Api
 
         public void LoadAd(AdRequest request)
         {
-            Load();
+            if (!destroyed)
+            {
+                Load();
+            }
         }
 
         protected override void Opened()
@@ -135,9 +139,11 @@ namespace GoogleMobileAds.Api
             }
         }
 
+        /// <summary>Releases the ad: it loads no more, and a new one must be made.</summary>
         public void Destroy()
         {
             loaded = false;
+            destroyed = true;
         }
     }
 }

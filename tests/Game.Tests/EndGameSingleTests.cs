@@ -90,6 +90,11 @@ public class EndGameSingleTests : GameTest
         Assert.Equal("800", TextOf("EndGameSingle/best"));
         Assert.Equal(800, PlayerPrefs.GetInt("bestSingleScoreEasy"));
         Assert.Equal(12000, PlayerPrefs.GetInt("bestSingleScoreHard"));
+        Press("EndGameSingle/back");
+
+        // the fourth end screen shows an interstitial, and a new one loads after it
+        ShowEnd(GameType.Easy, 0);
+        Assert.True(AdController.canShowInterstitial);
         Assert.Empty(Host.Errors);
     }
 

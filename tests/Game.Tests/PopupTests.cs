@@ -85,9 +85,12 @@ public class PopupTests : GameTest
         Assert.False(Host.HasQuit);
         Assert.InRange(HoursToPrompt(), 23.9, 24);
 
+        // later asks again once its time has passed
         AskTimePassed();
         Restart();
-        Assert.False(Active("AppRate"));
+        Assert.True(Active("AppRate"));
+        Host.Escape();
+        Host.Frame();
         Restart();
         Assert.False(Active("AppRate"));
         Restart();

@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -79,12 +80,24 @@ public class SoundTests : GameTest
         Assert.Equal(1f, m.CreateSound("b, volume(abc)").volume);
         Assert.Equal(1f, m.CreateSound("b, volume(2)").volume);
         Assert.Equal(0f, m.CreateSound("b,volume(-1)").volume);
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        Assert.Equal(0.5f, m.CreateSound("b, volume(0.5)").volume);
+        Assert.InRange(m.CreateSound("b, volume(0.2~0.5)").volume, 0.2f, 0.5f);
+        CultureInfo.CurrentCulture = culture;
         Sound first = m.CreateSound("b");
         Assert.True(m.CreateSound("b, int").playing);
         Assert.False(first.playing);
         Assert.NotNull(m.CreateSound("c, unique()"));
         Assert.Null(m.CreateSound("c,unique()"));
         Assert.Null(SoundManager.PlaySound("missing"));
+        AudioClip twice = AudioClip.Create("d", 44100, 1, 44100, false);
+        SoundManager.RegisterClip(twice);
+        SoundManager.RegisterClip(twice);
+        SoundManager.UnregisterClip(twice);
+        Assert.NotNull(m.CreateSound("d"));
+        SoundManager.UnregisterClip(twice);
+        Assert.Null(m.CreateSound("d"));
 
         Random.InitState(3);
         var names = new System.Collections.Generic.HashSet<string>();
@@ -109,7 +122,10 @@ public class SoundTests : GameTest
         Assert.Null(m.CreateSound("a, unique(x)"));
         Assert.NotNull(m.CreateSound("c, unique()"));
 
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
         m.SetVolume("a, volume(0.3), unique(x)");
+        CultureInfo.CurrentCulture = culture;
         Assert.Equal(0.3f, looped.source.volume, 3);
         m.StopSound("a, unique(y)");
         Assert.True(looped.playing);

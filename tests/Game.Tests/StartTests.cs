@@ -9,6 +9,8 @@ public class StartTests : GameTest
         Start();
 
         Assert.False(Active("Loading"));
+        Find("Loading").SetActive(true);
+        Find("Loading").SetActive(false);
         Assert.True(Active("Home"));
         Assert.Equal("300", TextOf("Home/coins/text"));
         for (int i = 1; i <= 6; i++)

@@ -45,9 +45,8 @@ namespace UnityEngine.UI
 			{
 				if(Time.time < _totalFadeOut)
 				{
-					// Alpha equals the seconds left. For a 0.6 s life, it drops from 1 to 0.3 when
-					// fade-out begins.
-					_myCol.a = Mathf.Abs(Time.time - _totalFadeOut);
+					// Falls from 1 to 0 as the second half passes.
+					_myCol.a = Mathf.Abs(Time.time - _totalFadeOut) / tweenTime;
 				}
 				else
 				{
