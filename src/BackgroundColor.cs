@@ -104,7 +104,7 @@ public class BackgroundColor : MonoBehaviour {
     } else {
       colors = new Color[25];
       float fGradientAngle = 1 - Mathf.Clamp(-gradientAngle, 0f, 1f);
-      float screenSquarefy = ((1.0f - (float) Screen.width / (float) Screen.height) * gradientSquarifyPow) * 0.5f * fGradientAngle;
+      float screenSquarefy = ((1.0f - (float) Screen.width / Screen.height) * gradientSquarifyPow) * 0.5f * fGradientAngle;
       fGradientAngle = gradientAngle * 0.5f + 0.5f;
 
       colors[0] = Lerp(color, colorB, screenSquarefy);
@@ -223,7 +223,7 @@ public class BackgroundColor : MonoBehaviour {
     mesh.Clear();
 
     float z = 0;
-    float x = Camera.main.orthographicSize * ((float)Screen.width / (float)Screen.height);
+    float x = Camera.main.orthographicSize * ((float)Screen.width / Screen.height);
     float y = Camera.main.orthographicSize;
 
     Vector3[] vertices;
@@ -239,7 +239,7 @@ public class BackgroundColor : MonoBehaviour {
 
       triangles = new int[] { 0, 1, 2, 3, 2, 1 };
 
-      float screenSquarefy = 0.5f - (float)Screen.width / 2 / (float)Screen.height;
+      float screenSquarefy = 0.5f - (float)Screen.width / 2 / Screen.height;
       uv = new Vector2[] {
         new Vector2(screenSquarefy, 0),
         new Vector2(screenSquarefy, 1),

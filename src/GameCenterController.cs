@@ -63,9 +63,8 @@ public class GameCenterController : MonoBehaviour
 	
 	public static void onReportAchievement(string AchievementID)
 	{
-        string Achievement = AchievementID;
 		if (debug) Debug.Log ("Reportando Achievement -> " + AchievementID);
-		Social.ReportProgress(Achievement, 100, (bool success)=>
+		Social.ReportProgress(AchievementID, 100, (bool success)=>
 		                      {
 			// handle success or failure
 			if (success)

@@ -371,20 +371,18 @@ public class GameMultiplayer : DoodleGame
         StartCoroutine(changeWordMultiRoutine(temp, temp2));
     }
 
-    private IEnumerator changeWordMultiRoutine(Text obj, string s)
+    private IEnumerator changeWordMultiRoutine(Text wordText, string word)
     {
-        var tempText = obj;
-        var temp = tempText.gameObject;
         var param = new NightTweenParams()
             .Ease(NightTween.EaseType.BackEaseIn)
             .Property(NTPropType.transformLocalScale, Vector3.zero);
-        NightTween.Create(temp.gameObject, 0.25f, param);
+        NightTween.Create(wordText.gameObject, 0.25f, param);
         yield return new WaitForSeconds(0.25f);
-        tempText.text = s;
+        wordText.text = word;
         param = new NightTweenParams()
             .Ease(NightTween.EaseType.BackEaseOut)
             .Property(NTPropType.transformLocalScale, Vector3.one);
-        NightTween.Create(temp.gameObject, 0.25f, param);
+        NightTween.Create(wordText.gameObject, 0.25f, param);
     }
 
     public override void OnClickDoodleObj(DoodleObject obj)

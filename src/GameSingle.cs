@@ -52,7 +52,7 @@ public class GameSingle : DoodleGame
 		_hintCostText.text = _hintCost.ToString();
 
 		btnHintGroup = btnHint.GetComponent<CanvasGroup>();
-		btnHint.transform.localPosition = hintRefPos.transform.localPosition;
+		btnHint.transform.localPosition = hintRefPos.localPosition;
 		btnHintStartPos = btnHint.transform.localPosition;
 		btnHintGroup.alpha = 1;
 
@@ -254,7 +254,7 @@ public class GameSingle : DoodleGame
 		);
 		
 		gameTimeController.onEndTimer.RemoveAllListeners();
-		btnHint.transform.localPosition = hintRefPos.transform.localPosition;
+		btnHint.transform.localPosition = hintRefPos.localPosition;
 		btnHintGroup.alpha = 0;
 		btnHintB.interactable = false;
 	}
@@ -337,7 +337,7 @@ public class GameSingle : DoodleGame
 
 		btnHintB.interactable = false;
 		Vector3 endPos = new Vector3(btnHint.transform.localPosition.x,
-			btnHint.transform.localPosition.y - (float)150, btnHint.transform.localPosition.z);
+			btnHint.transform.localPosition.y - 150, btnHint.transform.localPosition.z);
 		
 		NightTweenParams param = new NightTweenParams();
 		param.Property(NTPropType.transformLocalPosition, endPos);

@@ -20,7 +20,7 @@ public class MenuTTS : SimplePopup
 
         foreach (string n in names)
         {
-            GameObject obj = Instantiate(_prefabBtn) as GameObject;
+            GameObject obj = Instantiate(_prefabBtn);
             obj.transform.SetParent(_containerBtn);
             obj.transform.localScale = Vector3.one;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.Events;
 
 public class PauseUI : MonoBehaviour
 {
@@ -13,7 +12,7 @@ public class PauseUI : MonoBehaviour
     {
         if (_coinsText != null)
         {
-            CoinController.registerEvent(new UnityAction(onSetCoins));
+            CoinController.registerEvent(onSetCoins);
         }
     }
 
