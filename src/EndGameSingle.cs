@@ -43,7 +43,7 @@ public class EndGameSingle : MonoBehaviour {
 	}
 	
 	void OnEnable(){
-		string key = _type == 0 ? "bestSingleScoreEasy" : "bestSingleScoreHard";
+		string key = _type == GameType.Easy ? "bestSingleScoreEasy" : "bestSingleScoreHard";
 		int best = PlayerPrefs.GetInt(key, 0);
 		bestFeedback.SetActive(false);
 		if (ScoreManager.currScore > best)
@@ -56,7 +56,7 @@ public class EndGameSingle : MonoBehaviour {
 			{
 				GameCenterController.onReportScore(ScoreManager.currScore, "LEADERBOARD_ID_HARD", "LEADERBOARD_ID_HARD");
 			}
-			else if (_type == 0)
+			else if (_type == GameType.Easy)
 			{
 				GameCenterController.onReportScore(ScoreManager.currScore, "LEADERBOARD_ID_EASY", "LEADERBOARD_ID_EASY");
 			}
