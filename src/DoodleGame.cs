@@ -307,12 +307,12 @@ public class DoodleGame : MonoBehaviour
         g._myController = this;
         g._myCategory = _gameItens[Random.Range(0, _gameItens.Count)];
 
-        g.indexColum = obj.indexColum;
+        g.indexColumn = obj.indexColumn;
 
-        float delta = obj.transform.position.y + distBlocks;
+        float posY = obj.transform.position.y + distBlocks;
         Transform t = obj.transform;
 
-        newTempObj.transform.position = new Vector3(t.position.x, delta, t.position.z);
+        newTempObj.transform.position = new Vector3(t.position.x, posY, t.position.z);
 
         _doodleObjs.Add(g);
         g.onInitObj();

@@ -18,14 +18,14 @@ public class DoodleObject : MonoBehaviour
     Vector3 _initialEuler;
 
     public DoodleObject topRef;
-    public DoodleObject dowRef;
+    public DoodleObject downRef;
 
     public Vector3 target;
     Vector3 _lastTarget;
     float _velocity = 4.0f;
     public float Velocity { get { return _velocity; } }
 
-    public int indexColum;
+    public int indexColumn;
 
 
     public void onInitObj()
@@ -71,16 +71,16 @@ public class DoodleObject : MonoBehaviour
     {
         if (topRef == null)
         {
-            DoodleObject bAux = _myController.OnAddNewObj(this);
-            topRef = bAux;
-            bAux.target = _lastTarget;
-            bAux.dowRef = this;
-            bAux._lastTarget = bAux.target;
+            DoodleObject newObj = _myController.OnAddNewObj(this);
+            topRef = newObj;
+            newObj.target = _lastTarget;
+            newObj.downRef = this;
+            newObj._lastTarget = newObj.target;
 
             if (willBeDestroyed)
             {
-                dowRef.topRef = bAux;
-                bAux.dowRef = dowRef;
+                downRef.topRef = newObj;
+                newObj.downRef = downRef;
             }
         }
         else
@@ -94,10 +94,10 @@ public class DoodleObject : MonoBehaviour
 
     public void setNeighborsToNewStatus()
     {
-        if (dowRef != null && topRef != null)
+        if (downRef != null && topRef != null)
         {
-            topRef.dowRef = dowRef;
-            dowRef.topRef = topRef;
+            topRef.downRef = downRef;
+            downRef.topRef = topRef;
         }
     }
 

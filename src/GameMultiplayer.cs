@@ -49,9 +49,9 @@ public class GameMultiplayer : DoodleGame
                     Vector3 pos = Camera.main.ScreenToWorldPoint(Input.GetTouch(i).position);
                     Vector2 rayPos = new Vector2(pos.x, pos.y);
                     int layerObj = LayerMask.NameToLayer("ObjToClick");
-                    Collider2D toucedCollider = Physics2D.OverlapPoint(rayPos);
-                    if (toucedCollider != null && toucedCollider.gameObject.layer == layerObj)
-                        OnClickDoodleObj(toucedCollider.gameObject.GetComponent<DoodleObject>());
+                    Collider2D touchedCollider = Physics2D.OverlapPoint(rayPos);
+                    if (touchedCollider != null && touchedCollider.gameObject.layer == layerObj)
+                        OnClickDoodleObj(touchedCollider.gameObject.GetComponent<DoodleObject>());
                 }
 
         if (timerBonusA > 1f) timerBonusA -= Time.deltaTime / 2;
@@ -143,7 +143,7 @@ public class GameMultiplayer : DoodleGame
         yield return new WaitForEndOfFrame();
         spineEndAnimation.gameObject.SetActive(true);
         bool finishedAnimation = false;
-        Spine.AnimationState.StartEndDelegate deleg = (Spine.AnimationState a, int b) => {
+        Spine.AnimationState.StartEndDelegate deleg = (Spine.AnimationState state, int trackIndex) => {
             finishedAnimation = true;
         };
         spineEndAnimation.AnimationState.End+= deleg;
@@ -177,19 +177,19 @@ public class GameMultiplayer : DoodleGame
     protected override void onFindAll(ref TimeController parm)
     {
         base.onFindAll();
-        var temp = 0;
+        var timeToAdd = 0;
         if (parm == gameTimeControllerA)
         {
-            temp = _qttToFind;
+            timeToAdd = _qttToFind;
             gameTimeControllerB.setNewTime(-(_qttToFind / 2));
         }
         else
         {
-            temp = _qttToFindB;
+            timeToAdd = _qttToFindB;
             gameTimeControllerA.setNewTime(-(_qttToFindB / 2));
         }
 
-        parm.setNewTime(temp);
+        parm.setNewTime(timeToAdd);
     }
 
     protected override IEnumerator onGameStart(string _packToLoad, Transform containerGrid)
@@ -217,17 +217,17 @@ public class GameMultiplayer : DoodleGame
 
             for (var a = 0; a < _qttItens; a++)
             {
-                var temp = _packs[Random.Range(0, _packs.Count)].GetComponent<PackBundle>();
-                var t = temp._assets[Random.Range(0, temp._assets.Count)];
+                var bundle = _packs[Random.Range(0, _packs.Count)].GetComponent<PackBundle>();
+                var asset = bundle._assets[Random.Range(0, bundle._assets.Count)];
 
-                if (_qttItens < temp._assets.Count)
-                    while (_gameItens.Contains(t))
+                if (_qttItens < bundle._assets.Count)
+                    while (_gameItens.Contains(asset))
                     {
-                        temp = _packs[Random.Range(0, _packs.Count)].GetComponent<PackBundle>();
-                        t = temp._assets[Random.Range(0, temp._assets.Count)];
+                        bundle = _packs[Random.Range(0, _packs.Count)].GetComponent<PackBundle>();
+                        asset = bundle._assets[Random.Range(0, bundle._assets.Count)];
                     }
 
-                _gameItens.Add(t);
+                _gameItens.Add(asset);
             }
         }
         else
@@ -264,21 +264,21 @@ public class GameMultiplayer : DoodleGame
                 var dObj = g.GetComponent<DoodleObject>();
                 dObj._myController = this;
                 dObj._myCategory = _gameItens[Random.Range(0, _gameItens.Count)];
-                dObj.indexColum = c;
+                dObj.indexColumn = c;
                 g.layer = LayerMask.NameToLayer("ObjToClick");
-                var t = containerGrid.GetChild(0).GetChild(c);
+                var columnBlock = containerGrid.GetChild(0).GetChild(c);
 
 
                 g.transform.position =
-                    new Vector3(t.position.x,
+                    new Vector3(columnBlock.position.x,
                         Camera.main.ScreenToWorldPoint(new Vector3(0f, Screen.height, 0f)).y + distBlocks * l,
-                        t.position.z);
+                        columnBlock.position.z);
 
                 dObj.target = gridBlocks[gridBlocks.Count - l * Columns - Columns + c].transform.position;
                 if (l != 0)
                 {
                     _doodleObjs[_doodleObjs.Count - 1].topRef = dObj;
-                    dObj.dowRef = _doodleObjs[_doodleObjs.Count - 1];
+                    dObj.downRef = _doodleObjs[_doodleObjs.Count - 1];
                 }
 
                 dObj.onInitObj();
@@ -347,14 +347,14 @@ public class GameMultiplayer : DoodleGame
 
         parm = rnd;
 
-        Text temp = null;
-        var temp2 = string.Empty;
+        Text wordText = null;
+        var word = string.Empty;
         if (parm == sortedObjA)
         {
             totalToFind = count;
             _qttToFind = totalToFind;
-            temp2 = totalToFind + "x " + parm._myCategory.localized_name[GameController.instance.Global.gameLanguage].ToUpper();
-            temp = _objToFind;
+            word = totalToFind + "x " + parm._myCategory.localized_name[GameController.instance.Global.gameLanguage].ToUpper();
+            wordText = _objToFind;
 
             currCorrectSoundA = 0;
         }
@@ -362,13 +362,13 @@ public class GameMultiplayer : DoodleGame
         {
             totalToFindB = count;
             _qttToFindB = totalToFindB;
-            temp2 = totalToFindB + "x " + parm._myCategory.localized_name[GameController.instance.Global.gameLanguage].ToUpper();
-            temp = _objToFindB;
+            word = totalToFindB + "x " + parm._myCategory.localized_name[GameController.instance.Global.gameLanguage].ToUpper();
+            wordText = _objToFindB;
 
             currCorrectSoundB = 0;
         }
 
-        StartCoroutine(changeWordMultiRoutine(temp, temp2));
+        StartCoroutine(changeWordMultiRoutine(wordText, word));
     }
 
     private IEnumerator changeWordMultiRoutine(Text wordText, string word)
@@ -444,7 +444,7 @@ public class GameMultiplayer : DoodleGame
         var dObj = g.GetComponent<DoodleObject>();
         dObj._myController = this;
         dObj._myCategory = _gameItens[Random.Range(0, _gameItens.Count)];
-        dObj.indexColum = obj.indexColum;
+        dObj.indexColumn = obj.indexColumn;
         var tempPosY = obj.transform.position.y + distBlocks;
         var t = obj.transform;
         g.transform.position = new Vector3(t.position.x, tempPosY, t.position.z);

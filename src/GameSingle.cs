@@ -116,10 +116,10 @@ public class GameSingle : DoodleGame
 			GameObject _newPack = Resources.Load<GameObject>(_packToLoad + "/" + _packToLoad);
 			_packs.Add(_newPack);
 			
-			var iFiles = _packs[0].GetComponent<PackBundle>()._assets;
-			foreach (var i in iFiles)
+			var assets = _packs[0].GetComponent<PackBundle>()._assets;
+			foreach (var asset in assets)
 			{
-				_gameItens.Add(i);
+				_gameItens.Add(asset);
 			}
 
 			var hPacks = HomeScreen.Instance._packs;
@@ -161,13 +161,13 @@ public class GameSingle : DoodleGame
 				DoodleObject dObj = obj.GetComponent<DoodleObject>();
 				dObj._myController = this;
 				dObj._myCategory = _gameItens[Random.Range(0, _gameItens.Count)];
-				dObj.indexColum = i;
+				dObj.indexColumn = i;
 				obj.layer = LayerMask.NameToLayer("ObjToClick");
 
 				// Set the position of the objects highers than the first column
-				Transform _comeBlock = containerGrid.GetChild(0).GetChild(i);
+				Transform _columnBlock = containerGrid.GetChild(0).GetChild(i);
 				obj.transform.position =
-					new Vector3(_comeBlock.position.x, Camera.main.ScreenToWorldPoint(new Vector3(0, Screen.height, 0)).y + (distBlocks * j), _comeBlock.position.z);
+					new Vector3(_columnBlock.position.x, Camera.main.ScreenToWorldPoint(new Vector3(0, Screen.height, 0)).y + (distBlocks * j), _columnBlock.position.z);
 
 				// Set to each object its target
 				dObj.target = gridBlocks[(gridBlocks.Count - (j * Columns) - Columns + i)].transform.position;
@@ -176,7 +176,7 @@ public class GameSingle : DoodleGame
 				if (j != 0)
 				{
 					_doodleObjs[_doodleObjs.Count - 1].topRef = dObj;
-					dObj.dowRef = _doodleObjs[_doodleObjs.Count - 1];
+					dObj.downRef = _doodleObjs[_doodleObjs.Count - 1];
 				}
 
 				dObj.onInitObj();
