@@ -23,7 +23,7 @@ public class AdController : MonoBehaviour{
   }
 
   private static void onConfig() {
-    string interstitialKeyiOS = "YOUR_INTERSTITIAL_AD_UNIT_ID";
+    string interstitialKey = "YOUR_INTERSTITIAL_AD_UNIT_ID";
 
     // Get singleton reward based video ad reference.
     if (!registeredCallbacks) {
@@ -34,7 +34,7 @@ public class AdController : MonoBehaviour{
       rewardBasedVideo.OnAdClosed += OnAdFinished;
 
       //INTERSTITIAL
-      interstitial = new InterstitialAd(interstitialKeyiOS);
+      interstitial = new InterstitialAd(interstitialKey);
       interstitial.OnAdLoaded += OnAdAvailable;
       interstitial.OnAdFailedToLoad += OnAdNotAvailable;
       interstitial.OnAdOpening += OnAdStarted;
@@ -71,14 +71,14 @@ public class AdController : MonoBehaviour{
 
   public static void OnRequestVideoAd() {
     Debug.Log("OnRequestVideoAd");
-    string videoKeyiOS = "YOUR_REWARDED_VIDEO_AD_UNIT_ID";
+    string videoKey = "YOUR_REWARDED_VIDEO_AD_UNIT_ID";
     if (!videoWatchedLoaded) {
       Debug.Log("rewardBasedVideo - load");
       // Create an ad request.
       AdRequest request = new AdRequest.Builder().AddTestDevice("SIMULATOR").AddTestDevice("YOUR_TEST_DEVICE_ID")
               .Build();
       
-      rewardBasedVideo.LoadAd(request, videoKeyiOS);
+      rewardBasedVideo.LoadAd(request, videoKey);
     }
   }
 

@@ -94,14 +94,14 @@ public class BtnTween : MonoBehaviour
     {
     }
 
-    public void onShow(float p_d = 0)
+    public void onShow(float p_delay = 0)
     {
-        onTweenIn(p_d);
+        onTweenIn(p_delay);
     }
 
-    public void onHide(float p_d = 0)
+    public void onHide(float p_delay = 0)
     {
-        onTweenOut(p_d);
+        onTweenOut(p_delay);
     }
 
     private void OnDisable()

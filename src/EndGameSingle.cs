@@ -222,10 +222,10 @@ public class EndGameSingle : MonoBehaviour {
 	
 	void callbackVideoSuccess(){
 		AnalyticsController.sendEvent("EndGameSinglePlayer_OnWatchVideo_End");
-		int olldCoin = CoinController.MY_COINS;
+		int oldCoin = CoinController.MY_COINS;
 		CoinController.AddCoins(coinsEarned);
 		StartCoroutine(ScoreManager.onAddNumericScore(2 * coinsEarned, _earnedCoins, 1, string.Empty));
-		StartCoroutine(ScoreManager.onAddNumericScore(olldCoin, coinsEarned,TotalCoins, 1));
+		StartCoroutine(ScoreManager.onAddNumericScore(oldCoin, coinsEarned,TotalCoins, 1));
 	}
 	
 	void callbackVideoSuccessPlayAgain(){

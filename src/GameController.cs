@@ -206,34 +206,34 @@ public class GameController : MonoBehaviour
     void onSetUpLanguage()
     {
         SystemLanguage currentLang = Application.systemLanguage;
-        int valueToSave = 0;
+        int languageIndex = 0;
         switch (currentLang)
         {
             case SystemLanguage.Portuguese:
-                valueToSave = 0;
+                languageIndex = 0;
                 break;
             case SystemLanguage.English:
-                valueToSave = 1;
+                languageIndex = 1;
                 break;
             case SystemLanguage.Spanish:
-                valueToSave = 2;
+                languageIndex = 2;
                 break;
             case SystemLanguage.French:
-                valueToSave = 3;
+                languageIndex = 3;
                 break;
             case SystemLanguage.German:
-                valueToSave = 4;
+                languageIndex = 4;
                 break;
             case SystemLanguage.Italian:
-                valueToSave = 5;
+                languageIndex = 5;
                 break;
             default:
-                valueToSave = 1;
+                languageIndex = 1;
                 break;
         }
 
         Debug.Log("lang - " + currentLang);
 
-        LanguageManager.SetLanguage(valueToSave);
+        LanguageManager.SetLanguage(languageIndex);
     }
 }

@@ -128,28 +128,28 @@ public class GameMode : MonoBehaviour {
 	
 	public void OnClickChangeLanguages(bool next = true){
 		
-	int _tmpLang =	GameController.instance.Global.gameLanguage;
+	int newLang =	GameController.instance.Global.gameLanguage;
 		
 		if (next)
 		{
-			_tmpLang = _tmpLang + 1;
-		if (_tmpLang >= LanguageManager.loadedLanguages.Count)
+			newLang = newLang + 1;
+		if (newLang >= LanguageManager.loadedLanguages.Count)
 			{
-				_tmpLang = 0;
+				newLang = 0;
 			}
 		}else{
-			_tmpLang = _tmpLang - 1;
-			if (_tmpLang < 0)
+			newLang = newLang - 1;
+			if (newLang < 0)
 			{
-				_tmpLang = LanguageManager.loadedLanguages.Count-1;
+				newLang = LanguageManager.loadedLanguages.Count-1;
 			}
 		}
 		
-		GameController.instance.Global.gameLanguage = _tmpLang;
+		GameController.instance.Global.gameLanguage = newLang;
 		
-		languagesTxt.text = LanguageManager.GetWord(_tmpLang, "txt_language_names");
+		languagesTxt.text = LanguageManager.GetWord(newLang, "txt_language_names");
 		
-		PlayerPrefs.SetInt("gameLang", _tmpLang);
+		PlayerPrefs.SetInt("gameLang", newLang);
 		PlayerPrefs.Save();
 		EasyTTSUtil.Initialize(GameController.instance.Global.speechLang[GameController.instance.Global.gameLanguage]);
 

@@ -18,15 +18,15 @@ public class MenuTTS : SimplePopup
 
         string[] names = EasyTTSUtil.GetEngineNameArray();
 
-        foreach (string n in names)
+        foreach (string engineName in names)
         {
             GameObject obj = Instantiate(_prefabBtn);
             obj.transform.SetParent(_containerBtn);
             obj.transform.localScale = Vector3.one;
 
-            Text name = obj.transform.GetChild(0).GetComponent<Text>();
-            name.text = n;
-            Debug.Log("-> " + n);
+            Text label = obj.transform.GetChild(0).GetComponent<Text>();
+            label.text = engineName;
+            Debug.Log("-> " + engineName);
         }
     }
 

@@ -12,7 +12,7 @@ public class OnEnableScaleAnim : MonoBehaviour {
 
 		Vector3 initScale = Vector3.zero;
 		Vector3 finalScale = Vector3.zero;
-		int tempIndex = 0;
+		int staggerIndex = 0;
 
 		for(int i = 0; i < objToAnimate.Length; i++){
 
@@ -36,14 +36,14 @@ public class OnEnableScaleAnim : MonoBehaviour {
 					objToAnimate[i],
 					duration,
 					NightTweenParams.New
-						.Delay(delay + tempIndex * inbetweenDelay)
+						.Delay(delay + staggerIndex * inbetweenDelay)
 						.Ease(easeType)
 						.Property(NTPropType.transformLocalScale, finalScale)
 					);
 
 				// Only non-null entries advance the stagger, so the third live object waits delay
 				// + 2 * inbetweenDelay.
-				tempIndex++;
+				staggerIndex++;
 			}
 		}
 	}

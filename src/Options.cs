@@ -58,11 +58,11 @@ public class Options : MonoBehaviour
         menuTTS.OnClose();
     }
 
-    public void OnChangeLanguage(UnityEngine.UI.Text Text)
+    public void OnChangeLanguage(UnityEngine.UI.Text label)
     {
         int next = LanguageManager.currentLanguageIndex + 1;
         LanguageManager.SetLanguage(next < LanguageManager.loadedLanguages.Count ? next : 0);
-        Text.text = "Mudar idioma " + LanguageManager.loadedLanguages[next < LanguageManager.loadedLanguages.Count ? next : 0].ToUpper();
+        label.text = "Mudar idioma " + LanguageManager.loadedLanguages[next < LanguageManager.loadedLanguages.Count ? next : 0].ToUpper();
     }
 
 }

@@ -21,25 +21,25 @@ public class PushController : MonoBehaviour
 
     void HandleNotificationOpened(OSNotificationOpenedResult result)
     {
-        Dictionary<string, object> add = result.notification.payload.additionalData;
+        Dictionary<string, object> additionalData = result.notification.payload.additionalData;
         int coins = 0;
         string message = "No title received";
-        if (!int.TryParse(ReadData(add, "coins"), out coins))
+        if (!int.TryParse(ReadData(additionalData, "coins"), out coins))
         {
             coins = 0;
             Debug.Log("HandleNotificationOpened - invalid key coins");
         }
 
-        if (ReadData(add, "title") != string.Empty)
+        if (ReadData(additionalData, "title") != string.Empty)
         {
-            message = ReadData(add, "title");
+            message = ReadData(additionalData, "title");
         }
         else
         {
             Debug.Log("HandleNotificationOpened - invalid key title");
         }
 
-        if (ReadData(add, "resetRate") != string.Empty)
+        if (ReadData(additionalData, "resetRate") != string.Empty)
         {
             PlayerPrefs.SetInt("NeverShowAgain", 0);
         }

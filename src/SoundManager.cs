@@ -44,21 +44,21 @@ public class SoundManager : MonoBehaviour
 		// example, "Hit_[1;2;3]" may become "Hit_2".
 		if(soundName.Contains("["))
 		{
-			string[] aux = soundName.Split('[');
+			string[] parts = soundName.Split('[');
 			soundName = string.Empty;
-			for(int i = 0; i < aux.Length; i++)
+			for(int i = 0; i < parts.Length; i++)
 			{
-				if(aux[i].Contains("]"))
+				if(parts[i].Contains("]"))
 				{
-					string[] aux2 = aux[i].Split(']');
-					string[] aux3 = aux2[0].Split(';');
-					soundName += aux3[UnityEngine.Random.Range(0, aux3.Length)].Trim(' ');
-					if(aux2.Length == 2)
-						soundName += aux2[1];
+					string[] groupParts = parts[i].Split(']');
+					string[] choices = groupParts[0].Split(';');
+					soundName += choices[UnityEngine.Random.Range(0, choices.Length)].Trim(' ');
+					if(groupParts.Length == 2)
+						soundName += groupParts[1];
 				}
 				else
 				{
-					soundName += aux[i];
+					soundName += parts[i];
 				}
 			}
 		}
@@ -97,9 +97,9 @@ public class SoundManager : MonoBehaviour
 		if(sound.source == null)
 		{
 			// Relies on Init above having created the container object.
-			AudioSource _as = instanceGameObject.AddComponent<AudioSource>();
-			_as.clip = sound.clip;
-			sound.source = _as;
+			AudioSource source = instanceGameObject.AddComponent<AudioSource>();
+			source.clip = sound.clip;
+			sound.source = source;
 		}
 		
 		sound.unique = unique;
