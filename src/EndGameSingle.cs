@@ -25,7 +25,7 @@ public class EndGameSingle : MonoBehaviour {
 	
 	public void onShow(GameType p_type){
 		
-		BGM.instance.SetState(global::BGM.State.Home);
+		BGM.instance.SetState(BGM.State.Home);
 		
 		_type = p_type;
 		

@@ -445,9 +445,9 @@ public class GameMultiplayer : DoodleGame
         dObj._myController = this;
         dObj._myCategory = _gameItens[Random.Range(0, _gameItens.Count)];
         dObj.indexColumn = obj.indexColumn;
-        var tempPosY = obj.transform.position.y + distBlocks;
+        var posY = obj.transform.position.y + distBlocks;
         var t = obj.transform;
-        g.transform.position = new Vector3(t.position.x, tempPosY, t.position.z);
+        g.transform.position = new Vector3(t.position.x, posY, t.position.z);
 
         _doodleObjs.Add(dObj);
         dObj.onInitObj();

@@ -98,14 +98,14 @@ public class GameSingle : DoodleGame
 			
 			for (int i = 0; i < _qttItens; i++)
 			{
-				var _tmpPack  = _packs[Random.Range(0, _packs.Count)].GetComponent<PackBundle>();
-				var _assetToAdd = _tmpPack._assets[Random.Range(0, _tmpPack._assets.Count)];
-				if (_qttItens < _tmpPack._assets.Count)
+				var _bundle  = _packs[Random.Range(0, _packs.Count)].GetComponent<PackBundle>();
+				var _assetToAdd = _bundle._assets[Random.Range(0, _bundle._assets.Count)];
+				if (_qttItens < _bundle._assets.Count)
 				{
 					while (_gameItens.Contains(_assetToAdd))
 					{
-						_tmpPack = _packs[Random.Range(0, _packs.Count)].GetComponent<PackBundle>();
-						_assetToAdd = _tmpPack._assets[Random.Range(0, _tmpPack._assets.Count)];
+						_bundle = _packs[Random.Range(0, _packs.Count)].GetComponent<PackBundle>();
+						_assetToAdd = _bundle._assets[Random.Range(0, _bundle._assets.Count)];
 					}
 				}
 				_gameItens.Add(_assetToAdd);

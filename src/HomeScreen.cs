@@ -101,7 +101,7 @@ public class HomeScreen : MonoBehaviour {
 	}
 
 	void OnEnable(){
-		BGM.instance.SetState(global::BGM.State.Home);
+		BGM.instance.SetState(BGM.State.Home);
 		
 		AnalyticsController.sendEvent("Home_screen");
 		
